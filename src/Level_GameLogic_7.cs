@@ -1,0 +1,153 @@
+using System;
+using UnityEngine;
+using TinaX;
+using TinaX.VFSKit;
+using TinaX.VFSKit.Exceptions;
+using TinaX.UIKit;
+using TinaX.Systems;
+
+/// <summary>
+/// Level 7 flow: loads the player, sets up three NPCs, the camera and the dialog, and reacts to
+/// joystick release.
+/// </summary>
+public class Level_GameLogic_7 : GameLevelLogicBase
+{
+
+    Level_7_NPCController_1 npc1;
+    Level_7_NPCController_2 npc2;
+    Level_7_NPCController_2 npc3;
+
+    Level7_PlayerController Player;
+
+    Level_CameraController_7 cameraController;
+
+    private IEventTicket LevelEnterEvent;
+    /// <summary>
+    /// 摇杆事件
+    /// </summary>
+    private IEventTicket TouchUpEvent;
+
+    Transform GoweiTran;
+    Transform JieKafeiTran;
+
+    bool isTouchu;
+
+    int Mindisindex = 2;
+
+    UI_TalkDialog talkDialog;
+
+    public void SetPlayer(Level7_PlayerController player)
+    {
+        Player = player;
+        // NPCs are found by tag, so each tag must exist exactly once in the scene.
+        npc1 = GameObject.FindGameObjectWithTag("Level7_NPC_1").AddComponent<Level_7_NPCController_1>();
+        npc2 = GameObject.FindGameObjectWithTag("Level7_NPC_2").AddComponent<Level_7_NPCController_2>();
+        npc3 = GameObject.FindGameObjectWithTag("Level7_NPC_3").AddComponent<Level_7_NPCController_2>();
+
+        npc1.Init();
+        npc2.Init(2);
+        npc3.Init(3);
+
+        Player.SetGameLogic(this);
+        // Puts the player at the desk at the start. GoweiTran is set in Init after the load
+        // request, which works because the load callback comes later.
+        Player.SetPlayerTargettPos(GoweiTran.position);
+  
+        cameraController.SetPlayer(Player);
+    }
+
+    public void Init(SetPlayerInit setPlayer)
+    {
+        // Loads asynchronously; SetPlayer runs only in the callback, so Player and the NPCs stay
+        // null until then.
+        VFS.I.LoadAsync<GameObject>(Constant.Path.GetEffect("1","Player"), (obj, err) =>
+        {
+            Level7_PlayerController _player = GameObject.Instantiate(obj).AddComponent<Level7_PlayerController>();
+            _player.Init();
+            setPlayer.Invoke(_player);
+            SetPlayer(_player);
+        });
+        cameraController = Camera.main.gameObject.AddComponent<Level_CameraController_7>();
+        cameraController.Init();
+        TouchUpEvent = TinaX.XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
+        LevelEnterEvent = TinaX.XEvent.Register(EventID.GameLogic.Level7_GameEnter, Level7_GameEnter, EventID.GameLogic.Group);
+
+        GoweiTran = GameObject.FindGameObjectWithTag("Level7_Gongwei").transform;
+
+        //开对话框
+        talkDialog = new UI_TalkDialog();
+
+        TinaX.XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_talkDialog", talkDialog);
+    }
+
+    /// <summary>
+    /// A true param means touch start (walk). On release the player snaps to the desk when within
+    /// Mindisindex (2 units), otherwise stands.
+    /// </summary>
+    public void JoyStickTouch(object param)
+    {
+        isTouchu =(bool)param;
+        if (isTouchu)
+        {
+            Player.SetPlayerState(PlayerState.Move);
+        }
+        else
+        {
+            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GoweiTran.position);
+            if (dis1 <= Mindisindex)
+            {
+                Player.SetPlayerTargettPos(GoweiTran.position);
+                Player.SetPlayerState(PlayerState.Gongwei);
+            }
+            else
+            {
+                Player.SetPlayerState(PlayerState.Zhan);
+            }
+        }
+    }
+    /// <summary>
+    /// 播放阿姬出现动画 移动方式不能通过摇杆 要通过设置位置 然后设置动画
+    /// </summary>
+    /// <param name="param"></param>
+    void Level7_GameEnter(object param)
+    {
+        npc1.ZhuaRen();
+        AudioManager audioManager = (AudioManager)TinaX.XCore.GetMainInstance().GetService<IAudioManager>();
+        audioManager.PlaySound(Constant.Audio.Audio_zhujue_xiabanla);
+    }
+
+
+    public override void ContinueGame()
+    {
+        base.ContinueGame();
+    }
+
+    public void Level7_Stop()
+    {
+        npc1.OnStop();
+        npc2.OnStop();
+    }
+
+    public override void StopGame()
+    {
+        base.StopGame();
+        Player.Stop();
+        npc1.OnStop();
+        npc2.OnStop();
+    }
+
+    public override void LogicDestroy()
+    {
+        // Only npc1 and npc2 are released here.
+        Player.Destroy();
+        npc1.OnDestroy();
+        npc2.OnDestroy();
+        TouchUpEvent?.Unregister();
+        LevelEnterEvent?.Unregister();
+    }
+
+    public void OpenTaskDialog(params object[] msgParams)
+    {
+        talkDialog.OnOpenUIMessage(msgParams);
+    }
+}

@@ -1,0 +1,178 @@
+using TinaX.VFSKit;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TinaX;
+
+/// <summary>
+/// 对象池工厂：Spine专用
+/// </summary>
+public abstract class PoolFactorySpine : IPoolFactorySpine
+{
+    readonly private Dictionary<string, PoolPrefab> mDicPool = new Dictionary<string, PoolPrefab>();
+    /// <summary>
+    /// Callbacks waiting for a pool whose prefab is still being built; a key being present marks a
+    /// build in progress.
+    /// </summary>
+    readonly private Dictionary<string, List<Action<PoolModel>>> mPoolCreateCBK = new Dictionary<string, List<Action<PoolModel>>>();
+    readonly private IPoolManager mPoolManager = XCore.GetMainInstance().GetService<IPoolManager>();
+
+    /// <summary>
+    /// 补全路径
+    /// </summary>
+    protected abstract string GetFullPath(string _name);
+    /// <summary>
+    /// 可重写，每一个样式具体的对象池命名，第二次进入游戏不同步，是不需要清对象池缓存
+    /// </summary>
+    protected abstract string GetPoolName(string _name);
+
+    /// <summary>
+    /// Keeps at most 10 idle instances, checked every 5 seconds.
+    /// </summary>
+    protected virtual void PoolStartCull(PoolPrefab _pool)
+    {
+        _pool.StartCull(10, 5);
+    }
+
+    Transform mpoolParent;
+
+    /// <summary>
+    /// 异步获取prefab，传入回调CBK
+    /// </summary>
+    public void PopAsync(string _name, Action<PoolModel> _callback,bool _active = true)
+    {
+        if (_callback == null)
+        {
+            return;
+        }
+        string poolName = this.GetPoolName(_name);
+        if (!this.mDicPool.TryGetValue(poolName, out var pool))
+        {
+            //看是否其他PiLL正在创建中
+            if (!this.mPoolCreateCBK.ContainsKey(poolName))
+            {
+                // Only the first request starts the build, and later requests join its list.
+                this.mPoolCreateCBK.Add(poolName, new List<Action<PoolModel>>() { _callback });
+                SpineLoaded SL = new SpineLoaded();
+                // The pool is filled only when SpineLoaded invokes this callback; a null result
+                // leaves the waiting list in place, so this pool name gets no callbacks from then
+                // on.
+                SL.CreateSpine(this.GetFullPath(_name),
+                    (Spine) =>
+                    {
+                        if (Spine != null)
+                        {
+                            pool = this.mPoolManager.CreatePrefabPool(poolName, Spine.gameObject, this.GetPoolParent());
+                            this.PoolStartCull(pool); //缓存多少Pill上限
+                            this.mDicPool.Add(poolName, pool);
+                            //callback
+                            if (this.mPoolCreateCBK.TryGetValue(poolName, out var list))
+                            {
+                                for (int i = 0, length = list.Count; i < length; i++)
+                                {
+                                    // All waiting callers get instances with the _active flag of
+                                    // the first request.
+                                    this.mPoolCreateCBK[poolName][i](new PoolModel(poolName, pool.Pop(_active)));
+                                }
+                                this.mPoolCreateCBK[poolName].Clear();
+                                this.mPoolCreateCBK.Remove(poolName);
+                            }
+                        }
+                    });
+            }
+            else
+            {
+                this.mPoolCreateCBK[poolName].Add(_callback);
+            }
+        }
+        else
+        {
+            _callback(new PoolModel(poolName, pool.Pop(_active)));
+        }
+    }
+
+    /// <summary>
+    /// Instances whose pool is unknown here are destroyed.
+    /// </summary>
+    public void Push(PoolModel _pm)
+    {
+        if (_pm != null && _pm.ModelGO !=null)
+        {
+            if (this.mDicPool.TryGetValue(_pm.PoolName, out var pool ) == true)
+            {
+                pool.Push(_pm.ModelGO);
+            }
+            else
+            {
+                Debug.LogError("Push.Destroy!" + _pm.PoolName);
+                UnityEngine.Object.Destroy(_pm.ModelGO);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 获取池Parent，并生成对应该Pool的go
+    /// </summary>
+    private Transform GetPoolParent()
+    {
+        if (this.mpoolParent == null)
+        {
+            this.mpoolParent = new GameObject(this.GetPoolName("pool")).transform;
+            this.mpoolParent.SetParent(this.mPoolManager.GetTrans());
+        }
+        return this.mpoolParent;
+    }
+}
+/// <summary>
+/// Loads the atlas text, material and skeleton JSON for one path at the same time; each callback
+/// sets its flag before calling Loaded.
+/// </summary>
+class SpineLoaded
+{
+    bool loaded_atlasFile = false;
+    bool loaded_material = false;
+    bool loaded_skeletonJSON = false;
+
+    TextAsset SDA_atlasFile;
+    Material SDA_material;
+    TextAsset SDA_skeletonJSON;
+
+    /// <summary>
+    /// Suffixes are appended to the base path, e.g. "a/b" becomes "a/b.atlas.txt".
+    /// </summary>
+    readonly string suffix_atlasFile = ".atlas.txt";
+    readonly string suffix_material = "_Material.mat";
+    readonly string suffix_skeletonJSON = ".json";
+
+    Action<GameObject> CreateCBK;
+
+    public void CreateSpine(string _path, Action<GameObject> _cbd, bool _clean = true)
+    {
+        // Storing the callback per instance means each CreateSpine call needs its own SpineLoaded.
+        CreateCBK = _cbd;
+        VFS.I.LoadAsync<TextAsset>(_path + suffix_atlasFile,
+            (_txt, _E) =>
+            {
+                loaded_atlasFile = true;
+                SDA_atlasFile = _txt;
+                Loaded();
+            });
+        VFS.I.LoadAsync<Material>(_path + suffix_material,
+            (_mat, _E) =>
+            {
+                loaded_material = true;
+                SDA_material = _mat;
+                Loaded();
+            });
+        VFS.I.LoadAsync<TextAsset>(_path + suffix_skeletonJSON,
+            (_txt, _E) =>
+            {
+                loaded_skeletonJSON = true;
+                SDA_skeletonJSON = _txt;
+                Loaded();
+            });
+    }
+
+    private void Loaded() {
+    }
+}
