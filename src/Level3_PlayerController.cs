@@ -1,4 +1,3 @@
-using Constant;
 using DG.Tweening;
 using TinaX;
 using TinaX.Systems;

@@ -1,4 +1,3 @@
-using Constant;
 using DG.Tweening;
 using TinaX;
 using TinaX.Systems;
@@ -53,7 +52,7 @@ public class Level_GameLogic_3 : GameLevelLogicBase
 
         // The callback runs after Init returns. Player stays null until then, and touches or
         // StopGame before loading would dereference null.
-        VFS.I.LoadAsync<GameObject>(Path.GetEffect("1", "Player"), (obj, err) => {
+        VFS.I.LoadAsync<GameObject>(Constant.Path.GetEffect("1", "Player"), (obj, err) => {
             var _player = Object.Instantiate(obj).AddComponent<Level3_PlayerController>();
             _player.Init();
             setPlayer(_player);
