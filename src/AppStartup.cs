@@ -24,6 +24,7 @@ public class AppStartup : MonoBehaviour
         core.BindSingletonService<IFsmGameManager,FsmGameManager>();
         core.BindSingletonService<IGameLogic,GameLogic>();
         core.BindSingletonService<IAudioManager,AudioManager>();
+        core.BindSingletonService<IPoolManager,PoolManager>();
         // ICoroutineManager is registered as a ready-made instance instead of a type binding.
         core.Services.Instance<ICoroutineManager>(new CoroutineManager());
         

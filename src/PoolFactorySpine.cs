@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TinaX;
+using Spine.Unity;
 
 /// <summary>
 /// 对象池工厂：Spine专用
@@ -173,6 +174,19 @@ class SpineLoaded
             });
     }
 
+    /// <summary>
+    /// Once all three loads have answered, builds the skeleton object, or hands null when one failed.
+    /// </summary>
     private void Loaded() {
+        if (!loaded_atlasFile || !loaded_material || !loaded_skeletonJSON)
+            return;
+        if (SDA_atlasFile == null || SDA_material == null || SDA_skeletonJSON == null)
+        {
+            CreateCBK(null);
+            return;
+        }
+        SpineAtlasAsset atlas = SpineAtlasAsset.CreateRuntimeInstance(SDA_atlasFile, new[] { SDA_material }, true);
+        SkeletonDataAsset data = SkeletonDataAsset.CreateRuntimeInstance(SDA_skeletonJSON, atlas, true);
+        CreateCBK(SkeletonAnimation.NewSkeletonAnimationGameObject(data).gameObject);
     }
 }
