@@ -94,7 +94,7 @@ public class Level1_PlayerController : PlayerControllerBase
                         //开启完待办事项获取协程
                         XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
                         {
-                            gameLogic_1.OpenTaskDialog(transform.position);
+                            gameLogic_1.OpenTaskDialog(transform.position, 1);
                         }, 1);
                     }
 

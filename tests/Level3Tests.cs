@@ -1,0 +1,38 @@
+using UnityEngine;
+using Xunit;
+
+public class Level3Tests
+{
+    static void Start()
+    {
+        Game.Boot();
+        var map = new LevelMap(3);
+        map.Spot("Level3_Gongwei", 0, 0);
+        map.Spot("Level3_JieKaFei", 6, 0);
+        for (int i = 1; i <= 2; i++)
+        {
+            map.Npc("Level3_NPC_" + i, 30 + i * 10, 30);
+            map.Path("Level_3_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
+        }
+        Play.Start(map, 3);
+    }
+
+    [Fact]
+    public void CoffeeBroughtToTheDeskWins()
+    {
+        Start();
+        Play.WalkTo(6, 0);
+        Play.WalkTo(0, 0);
+        Assert.True(Play.Result(2.5f));
+    }
+
+    [Fact]
+    public void TheCountDownRunningOutLoses()
+    {
+        Start();
+        Play.OpenHud();
+        EngineLoop.Run(55f);
+        Assert.False(Play.Over);
+        Assert.False(Play.Result(6f));
+    }
+}
