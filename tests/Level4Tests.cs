@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class Level4Tests
+{
+    static void Start()
+    {
+        Game.Boot();
+        var map = new LevelMap(4);
+        map.Spot("Level4_StartPos", 0, 0);
+        map.Npc("Level4_NPC_1", 14, 0);
+        map.Path("Level_4_Npc_1_Path", 14, 0, 14, 6);
+        map.Path("WCPath", 6, 0, 6, 6);
+        Transform stalls = map.Child("WC", 0, 0).transform;
+        map.Trigger("Stall1", "Level4_WCCollider", 6, 0, 2, stalls);
+        map.Trigger("Stall2", "Level4_WCCollider", 6, 6, 2, stalls);
+        Play.Start(map, 4);
+        Play.OpenHud();
+    }
+
+    [Fact]
+    public void ChangingStallsBeforeEightSecondsForThirtySecondsWins()
+    {
+        Start();
+        Assert.True(Game.Logged("UIKit: open ui_CD"));
+        Play.WalkTo(6, 0);
+        for (int i = 0; i < 5 && !Play.Over; i++)
+        {
+            EngineLoop.Run(6.5f);
+            Play.WalkTo(6, i % 2 == 0 ? 6 : 0);
+        }
+        Assert.True(Play.Result(8f));
+    }
+
+    [Fact]
+    public void EightSecondsInOneStallSendsTheBossWhoCatchesThePlayer()
+    {
+        Start();
+        Play.WalkTo(6, 0);
+        EngineLoop.Run(7.5f);
+        Assert.False(Play.Over);
+        Assert.False(Play.Result(15f));
+    }
+}
