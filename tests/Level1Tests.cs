@@ -3,7 +3,7 @@ using Xunit;
 
 public class Level1Tests
 {
-    static void Start(params float[] npcPath)
+    internal static void Start(params float[] npcPath)
     {
         Game.Boot();
         var map = new LevelMap(1);

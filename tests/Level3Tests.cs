@@ -3,7 +3,7 @@ using Xunit;
 
 public class Level3Tests
 {
-    static void Start()
+    internal static void Start()
     {
         Game.Boot();
         var map = new LevelMap(3);

@@ -3,7 +3,7 @@ using Xunit;
 
 public class Level4Tests
 {
-    static void Start()
+    internal static void Start()
     {
         Game.Boot();
         var map = new LevelMap(4);
@@ -15,13 +15,13 @@ public class Level4Tests
         map.Trigger("Stall1", "Level4_WCCollider", 6, 0, 2, stalls);
         map.Trigger("Stall2", "Level4_WCCollider", 6, 6, 2, stalls);
         Play.Start(map, 4);
-        Play.OpenHud();
     }
 
     [Fact]
     public void ChangingStallsBeforeEightSecondsForThirtySecondsWins()
     {
         Start();
+        Play.OpenHud();
         Assert.True(Game.Logged("UIKit: open ui_CD"));
         Play.WalkTo(6, 0);
         for (int i = 0; i < 5 && !Play.Over; i++)
@@ -36,6 +36,7 @@ public class Level4Tests
     public void EightSecondsInOneStallSendsTheBossWhoCatchesThePlayer()
     {
         Start();
+        Play.OpenHud();
         Play.WalkTo(6, 0);
         EngineLoop.Run(7.5f);
         Assert.False(Play.Over);

@@ -3,7 +3,7 @@ using Xunit;
 
 public class Level8Tests
 {
-    static GameObject[] Start(params float[] npcPath)
+    internal static GameObject[] Start(params float[] npcPath)
     {
         Game.Boot();
         var map = new LevelMap(8);
