@@ -69,7 +69,7 @@ public class PartsTests
     {
         Assert.Equal(5f, Utility.Math.Distance_IgnoreHeight(new Vector3(0, 5, 0), new Vector3(3, 0, 4)), 4);
         Assert.Equal(0f, Utility.Math.Distance_IgnoreHeight(new Vector3(1, 5, 1), new Vector3(1, 0, 1)));
-        Assert.Equal(Mathf.Sqrt(50), Utility.Math.Distance(new Vector3(0, 5, 0), new Vector3(3, 0, 4)), 4);
+        Assert.Equal((float)System.Math.Sqrt(50), Utility.Math.Distance(new Vector3(0, 5, 0), new Vector3(3, 0, 4)), 4);
         Assert.True(Utility.Math.Lookat_IgnoreHeight(Vector3.zero, new Vector3(0, 9, 0)) == Quaternion.identity);
         Assert.True(Utility.Math.Lookat_IgnoreHeight(Vector3.zero, new Vector3(2, 9, 0)) * Vector3.forward == Vector3.right);
         Assert.True(Utility.Math.Lookat(Vector3.zero, new Vector3(0, 2, 0)) * Vector3.forward == Vector3.up);

@@ -34,7 +34,6 @@ namespace TinaX
         IXCore BindSingletonService<TService, TImplementation>() where TImplementation : TService;
         IXCore OnServicesStartException(Action<string, Exception> handler);
         TService GetService<TService>();
-        object GetService(Type type);
         void RunAsync(Action<Exception> finishCallback);
     }
 

@@ -25,8 +25,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -84,8 +82,6 @@ namespace UnityEngine
                     mb.Send(value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -215,7 +211,5 @@ namespace UnityEngine
                 co.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -30,16 +30,11 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null");
         public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null");
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null");
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogException(Exception exception) =>
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
 
         /// <summary>Draws in the editor's scene view only; nothing to do here.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
     }
@@ -69,8 +64,6 @@ namespace UnityEngine
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
             : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer
             : RuntimePlatform.LinuxPlayer;
-
-        public static bool isPlaying => true;
 
         public static string persistentDataPath { get; internal set; } = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "OfficeGame");
@@ -116,21 +109,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static string GetString(string key, string defaultValue = "") =>
-            Values.TryGetValue(key, out string v) ? v : defaultValue;
-
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value.Replace("\n", " ");
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();
@@ -169,7 +147,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        static bool held;
         static bool down;
         static bool up;
 
@@ -177,23 +154,17 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
 
         /// <summary>The host's part: the left button goes down at this screen point for the next frame.</summary>
         public static void PressMouse(Vector3 position)
         {
             mousePosition = position;
-            held = true;
             down = true;
         }
 
         public static void MoveMouse(Vector3 position) => mousePosition = position;
 
-        public static void ReleaseMouse()
-        {
-            held = false;
-            up = true;
-        }
+        public static void ReleaseMouse() => up = true;
 
         internal static void EndFrame()
         {
@@ -203,7 +174,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held = down = up = false;
+            down = up = false;
             mousePosition = Vector3.zero;
         }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<(float, Object)> delayedDestroy = new List<(float, Object)>();
         static readonly LoopContext context = new LoopContext();
 
         internal static GameObject[] LiveObjects() => objects.Where(o => !o.destroyed).ToArray();
@@ -61,14 +60,6 @@ namespace UnityEngine
             RunCoroutines(false);
             context.RunPosted();
             RunCoroutines(true);
-            foreach ((float at, Object obj) in delayedDestroy.ToArray())
-            {
-                if (Time.time >= at)
-                {
-                    delayedDestroy.Remove((at, obj));
-                    pendingDestroy.Add(obj);
-                }
-            }
             Object[] doomed = pendingDestroy.ToArray();
             pendingDestroy.Clear();
             foreach (Object obj in doomed)
@@ -131,7 +122,6 @@ namespace UnityEngine
                 go.DestroyNow();
             objects.Clear();
             pendingDestroy.Clear();
-            delayedDestroy.Clear();
             context.Clear();
             Time.Reset();
             Input.Reset();
@@ -190,11 +180,7 @@ namespace UnityEngine
         static double now;
 
         public static float deltaTime => 1f / 60f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float fixedDeltaTime => deltaTime;
-        public static float timeScale { get; set; } = 1f;
         public static float time => (float)now;
-        public static float realtimeSinceStartup => (float)now;
         public static int frameCount { get; private set; }
 
         internal static void Advance()

@@ -105,14 +105,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -160,11 +152,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             EngineLoop.LiveObjects().FirstOrDefault(g => g.objectTag == tag && g.activeInHierarchy);
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            EngineLoop.LiveObjects().Where(g => g.objectTag == tag && g.activeInHierarchy).ToArray();
 
         /// <summary>Takes this hierarchy out of the scenes: it then stands for an asset file.</summary>
         internal void MakeAsset()

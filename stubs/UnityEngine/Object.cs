@@ -44,42 +44,16 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject go)
                 return (T)(Object)go.CloneHierarchy(null);
-            if (original is Component c)
-            {
-                GameObject copy = c.gameObject.CloneHierarchy(null);
-                return (T)(Object)copy.GetComponent(c.GetType());
-            }
-            Object clone = original.CloneAsset();
+            var clone = (Object)original.MemberwiseClone();
             clone.name = original.name + "(Clone)";
             return (T)clone;
         }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
-            t?.SetParent(parent, false);
-            return clone;
-        }
-
-        /// <summary>Copies a non-scene object (a material, a clip) field by field.</summary>
-        internal virtual Object CloneAsset() => (Object)MemberwiseClone();
 
         /// <summary>Destroys the object at the end of the current frame.</summary>
         public static void Destroy(Object obj)
         {
             if (!IsNull(obj))
                 EngineLoop.pendingDestroy.Add(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0)
-            {
-                Destroy(obj);
-                return;
-            }
-            EngineLoop.delayedDestroy.Add((Time.time + t, obj));
         }
 
         public static void DestroyImmediate(Object obj)
@@ -117,22 +91,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = new List<T>();
-            foreach (GameObject go in EngineLoop.LiveObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                foreach (Component c in go.components)
-                {
-                    if (c is T t)
-                        found.Add(t);
-                }
-            }
-            return found.ToArray();
         }
     }
 }

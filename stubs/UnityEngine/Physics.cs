@@ -21,7 +21,6 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
@@ -142,9 +141,6 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) =>
-            Raycast(origin, direction, out _, maxDistance);
-
         /// <summary>The physics step of a frame: agents move, then trigger messages go out.</summary>
         internal static void Simulate()
         {
@@ -200,12 +196,9 @@ namespace UnityEngine.AI
         bool hasPath;
 
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
         public bool isStopped { get; set; }
         public bool autoBraking { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
         public bool pathPending => false;
-        public Vector3 velocity { get; private set; }
 
         public Vector3 destination
         {
@@ -219,32 +212,16 @@ namespace UnityEngine.AI
 
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
 
-        public bool SetDestination(Vector3 target)
-        {
-            destination = target;
-            return true;
-        }
-
-        public void ResetPath() => hasPath = false;
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            return true;
-        }
-
         /// <summary>One frame of walking the straight line to the destination, facing the way it walks.</summary>
         internal void Tick()
         {
-            velocity = Vector3.zero;
             if (!enabled || isStopped || !hasPath)
                 return;
             Vector3 from = transform.position;
             Vector3 to = Vector3.MoveTowards(from, target, speed * Time.deltaTime);
             transform.position = to;
-            velocity = (to - from) / Time.deltaTime;
             Vector3 flat = new Vector3(to.x - from.x, 0, to.z - from.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-8f)
+            if (flat.sqrMagnitude > 1e-8f)
                 transform.rotation = Quaternion.LookRotation(flat);
         }
     }

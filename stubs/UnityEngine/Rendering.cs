@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -14,8 +13,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
 
         public static Camera main =>
             EngineLoop.LiveObjects()
@@ -106,32 +103,11 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            uv = new Vector2[0];
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-
-        public void RecalculateBounds()
-        {
-        }
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh
-        {
-            get => mesh;
-            set => mesh = value;
-        }
     }
 
     public struct AnimatorStateInfo
@@ -145,11 +121,7 @@ namespace UnityEngine
     {
         string state;
 
-        public float speed { get; set; } = 1f;
-
         public void Play(string stateName) => state = stateName;
-        public void Play(string stateName, int layer) => state = stateName;
-        public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { stateName = state };
     }
@@ -160,10 +132,8 @@ namespace UnityEngine
         {
         }
 
-        public float length { get; private set; }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+            new AudioClip { name = name };
     }
 
     public class AudioSource : Behaviour
@@ -171,12 +141,9 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
     }
 
     public class TextAsset : Object
@@ -191,7 +158,6 @@ namespace UnityEngine
         }
 
         public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
     }
 }
 

@@ -20,15 +20,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
 
         public string name => SceneManager.NameOf(handle);
-        public bool isLoaded => handle > 0;
-        public bool IsValid() => handle > 0;
-        public int buildIndex => -1;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return EngineLoop.LiveObjects().Where(g => g.transform.parent == null && g.sceneId == h).ToArray();
-        }
     }
 
     public static class SceneManager

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -50,28 +50,14 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 localEulerAngles
         {
-            get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
 
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
+        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -87,12 +73,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
-
-        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
@@ -167,16 +147,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == p)
-                    return true;
-            }
-            return false;
-        }
-
         internal void ForEachInHierarchy(Action<GameObject> action)
         {
             action(gameObject);
@@ -204,8 +174,6 @@ namespace UnityEngine
             gameObject.components[0] = r;
             return r;
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
     public class RectTransform : Transform

@@ -30,33 +30,22 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current => FindObjectOfType<EventSystem>();
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class Graphic : EventSystems.UIBehaviour
-    {
-        public Color color { get; set; } = Color.white;
-    }
-
-    public class Image : Graphic
+    public class Image : EventSystems.UIBehaviour
     {
         public float fillAmount { get; set; } = 1f;
     }
 
-    public class Text : Graphic
+    public class Text : EventSystems.UIBehaviour
     {
         public string text { get; set; } = "";
     }
 
-    public class Selectable : EventSystems.UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
-    public class Button : Selectable
+    public class Button : EventSystems.UIBehaviour
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -72,7 +61,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : EventSystems.UIBehaviour
     {
         public class ToggleEvent : UnityEvent<bool>
         {
