@@ -11,8 +11,7 @@ public class Level1Tests
         map.Spot("Level1_Yinshui", 0, -6);
         map.Spot("Level1_LiaoTian", 0, 6);
         map.Spot("Level1_qiantai", 0, 8).AddComponent<Animator>();
-        map.Npc("Level1_NPC", npcPath[0], npcPath[1]);
-        map.Path("Level_1_NpcPath", npcPath);
+        map.Patrol("Level1_NPC", "Level_1_NpcPath", npcPath);
         Play.Start(map, 1);
     }
 

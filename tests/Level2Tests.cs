@@ -14,8 +14,7 @@ public class Level2Tests
         for (int i = 1; i <= 3; i++)
         {
             float[] way = i == 1 ? npcPath : new float[] { 40 + i * 10, 40, 40 + i * 10, 50 };
-            map.Npc("Level2_NPC_" + i, way[0], way[1]);
-            map.Path("Level_2_Npc_" + i + "_Path", way);
+            map.Patrol("Level2_NPC_" + i, "Level_2_Npc_" + i + "_Path", way);
         }
         Play.Start(map, 2);
     }

@@ -11,8 +11,7 @@ public class Level3Tests
         map.Spot("Level3_JieKaFei", 6, 0);
         for (int i = 1; i <= 2; i++)
         {
-            map.Npc("Level3_NPC_" + i, 30 + i * 10, 30);
-            map.Path("Level_3_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
+            map.Patrol("Level3_NPC_" + i, "Level_3_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
         }
         Play.Start(map, 3);
     }

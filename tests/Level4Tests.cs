@@ -8,8 +8,7 @@ public class Level4Tests
         Game.Boot();
         var map = new LevelMap(4);
         map.Spot("Level4_StartPos", 0, 0);
-        map.Npc("Level4_NPC_1", 14, 0);
-        map.Path("Level_4_Npc_1_Path", 14, 0, 14, 6);
+        map.Patrol("Level4_NPC_1", "Level_4_Npc_1_Path", 14, 0, 14, 6);
         map.Path("WCPath", 6, 0, 6, 6);
         Transform stalls = map.Child("WC", 0, 0).transform;
         map.Trigger("Stall1", "Level4_WCCollider", 6, 0, 2, stalls);

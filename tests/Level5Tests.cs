@@ -17,8 +17,7 @@ public class Level5Tests
         {
             map.Spot("Level5_Fan" + i, 20 + i, 20);
             float[] way = i == 1 ? npcPath : new float[] { 40 + i * 10, 40, 40 + i * 10, 50 };
-            map.Npc("Level5_NPC_" + i, way[0], way[1]);
-            map.Path("Level_5_Npc_" + i + "_Path", way);
+            map.Patrol("Level5_NPC_" + i, "Level_5_Npc_" + i + "_Path", way);
         }
         Play.Start(map, 5);
     }

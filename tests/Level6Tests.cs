@@ -12,8 +12,7 @@ public class Level6Tests
         map.Spot("Level6_NaiCha", 0, 7);
         map.Spot("Level6_Gongwei", 6, 6);
         map.Trigger("Camera", "Level6_Shexiangji", -6, 0, 2).AddComponent<Animator>();
-        map.Npc("Level6_NPC_1", 20, 20);
-        map.Path("Level_6_Npc_1_Path", 20, 20, 20, 30);
+        map.Patrol("Level6_NPC_1", "Level_6_Npc_1_Path", 20, 20, 20, 30);
         Play.Start(map, 6);
     }
 

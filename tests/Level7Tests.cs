@@ -12,8 +12,7 @@ public class Level7Tests
         map.Npc("Level7_NPC_1", -12, 0);
         for (int i = 2; i <= 3; i++)
         {
-            map.Npc("Level7_NPC_" + i, 30 + i * 10, 30);
-            map.Path("Level_7_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
+            map.Patrol("Level7_NPC_" + i, "Level_7_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
         }
         map.Spot("Level2_Dianti", 9, 3).AddComponent<Animator>();
         map.Trigger("Open", "Untagged", 6, 0, 2).AddComponent<DiantiKai>();

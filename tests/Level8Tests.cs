@@ -13,8 +13,7 @@ public class Level8Tests
         for (int i = 1; i <= 2; i++)
         {
             float[] way = i == 1 ? npcPath : new float[] { 50, 40, 50, 50 };
-            map.Npc("Level8_NPC_" + i, way[0], way[1]);
-            map.Path("Level_8_Npc_" + i + "_Path", way);
+            map.Patrol("Level8_NPC_" + i, "Level_8_Npc_" + i + "_Path", way);
         }
         Play.Start(map, 8);
         GameObject level = GameObject.Find("Level8");

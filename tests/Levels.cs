@@ -39,6 +39,13 @@ public class LevelMap
         return npc;
     }
 
+    /// <summary>A worker that starts at the first point of its waypoints, which lie under a holder of that name.</summary>
+    public void Patrol(string npcTag, string pathName, params float[] xz)
+    {
+        Npc(npcTag, xz[0], xz[1]);
+        Path(pathName, xz);
+    }
+
     public void Path(string name, params float[] xz)
     {
         GameObject holder = Child(name, 0, 0);
