@@ -140,15 +140,13 @@ public class Level_4_NPCController_1 : MonoBehaviour
         }
         else
         {
-            // The speed is reset every frame, and the branches below override it again.
-            nav.speed = 3;
             FieldMat.color = Color.green;
         }
 
-        // When dispatched, the boss runs to the stall and catches on arrival. nav.speed is set to
-        // ZouSpeed only in the patrol branch, so the 3 set above applies here.
+        // When dispatched, the boss runs to the stall at PaoSpeed and catches on arrival.
         if (isZhuaren)
         {
+            nav.speed = PaoSpeed;
             animator.Play("anim_player1_pao1");
             nav.destination = TargetTran.transform.position;
             if (!nav.pathPending && nav.remainingDistance < 0.5f)

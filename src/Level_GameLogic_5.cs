@@ -126,6 +126,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
         {
             if (isHasFan)//如果手里有饭
             {
+                Player.SetPlayerState(PlayerState.Zhan);
                 if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= Mindisindex)
                 {
                     if (isHasRefan)
@@ -144,12 +145,13 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                                 isReFanWanCheng = false;
                                 isHasFan = false;
                                 isChifan = false;
-                                // Unlike the other eating paths, this one leaves isHasRefan true
-                                // and sends no task-progress event.
+                                // Unlike the other eating paths, this one leaves isHasRefan true:
+                                // the carried meal is heating.
                                 isHasRefan = true;
                                 Player.SetPlayerState(PlayerState.Zhan);
                                 PlayerFan.transform.localScale = Vector3.zero;
                                 TaskIndex++;
+                                XEvent.Call(EventID.GameLogic.Level5_GameTask, TaskIndex, EventID.GameLogic.Group);
                                 if (TaskIndex >= MaxTaskIndex)
                                 {
                                     XEvent.Call(EventID.GameLogic.Level_GameOver, true, EventID.GameLogic.Group);
@@ -169,10 +171,6 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                         isHasFan = false;
                     }
                 }
-
-                // This runs after each microwave branch, so any ChiFan or Zhan state set there is
-                // replaced by Zhan straight away.
-                Player.SetPlayerState(PlayerState.Zhan);
             }
             else
             {

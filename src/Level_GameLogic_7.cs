@@ -126,6 +126,7 @@ public class Level_GameLogic_7 : GameLevelLogicBase
     {
         npc1.OnStop();
         npc2.OnStop();
+        npc3.OnStop();
     }
 
     public override void StopGame()
@@ -134,14 +135,15 @@ public class Level_GameLogic_7 : GameLevelLogicBase
         Player.Stop();
         npc1.OnStop();
         npc2.OnStop();
+        npc3.OnStop();
     }
 
     public override void LogicDestroy()
     {
-        // Only npc1 and npc2 are released here.
         Player.Destroy();
         npc1.OnDestroy();
         npc2.OnDestroy();
+        npc3.OnDestroy();
         TouchUpEvent?.Unregister();
         LevelEnterEvent?.Unregister();
     }

@@ -37,7 +37,11 @@ public class Level4Tests
         Start();
         Play.OpenHud();
         Play.WalkTo(6, 0);
-        EngineLoop.Run(7.5f);
+        Game.Until(() => Game.Logged("开始抓人"), 8.5f);
+        Transform boss = GameObject.FindGameObjectWithTag("Level4_NPC_1").transform;
+        Vector3 from = boss.position;
+        EngineLoop.Run(0.25f);
+        Assert.Equal(7f * 0.25f, Vector3.Distance(from, boss.position), 0.05f);
         Assert.False(Play.Over);
         Assert.False(Play.Result(15f));
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using TinaX;
 using UnityEngine;
 using Xunit;
 
@@ -26,15 +28,23 @@ public class Level5Tests
     public void ThreeMealsPickedUpHeatedAndEatenWin()
     {
         Start(30, 30, 30, 40);
-        float[] meals = { 6, 0, -6, 0, 0, -6 };
-        for (int i = 0; i < 3; i++)
-        {
-            Play.WalkTo(meals[2 * i], meals[2 * i + 1]);
-            Play.WalkTo(0, 6);
-            Assert.False(Play.Over);
-            EngineLoop.Run(5.5f);
-        }
+        var tasks = new List<object>();
+        XEvent.Register(EventID.GameLogic.Level5_GameTask, tasks.Add, EventID.GameLogic.Group);
+        Play.WalkTo(6, 0);
+        Play.WalkTo(0, 6);
+        // While the first meal heats, the second is fetched and carried back once it is ready:
+        // the player eats the first and the second goes in to heat.
+        Play.WalkTo(-6, 0);
+        EngineLoop.Run(2f);
+        Play.WalkTo(0, 6);
+        Assert.True(Play.Player.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("anim_player1_chi"));
+        EngineLoop.Run(5.5f);
+        Play.WalkTo(0, -6);
+        Play.WalkTo(0, 6);
+        Assert.False(Play.Over);
+        EngineLoop.Run(5.5f);
         Assert.True(Play.Result(0.5f));
+        Assert.Equal(new object[] { 1, 2, 3 }, tasks);
     }
 
     [Fact]

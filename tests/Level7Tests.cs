@@ -10,10 +10,9 @@ public class Level7Tests
         map.Spot("Level7_Gongwei", 0, 0);
         map.Spot("Level7_NPC_1_StartPos", -12, 0);
         map.Npc("Level7_NPC_1", -12, 0);
-        for (int i = 2; i <= 3; i++)
-        {
-            map.Patrol("Level7_NPC_" + i, "Level_7_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
-        }
+        map.Patrol("Level7_NPC_2", "Level_7_Npc_2_Path", 50, 30, 50, 40);
+        // Colleague 3 patrols past the elevator.
+        map.Patrol("Level7_NPC_3", "Level_7_Npc_3_Path", 12, 20, 12, -20);
         map.Spot("Level2_Dianti", 9, 3).AddComponent<Animator>();
         map.Trigger("Open", "Untagged", 6, 0, 2).AddComponent<DiantiKai>();
         map.Trigger("Close", "Untagged", 12, 0, 2).AddComponent<DiantiGuan>();
@@ -29,6 +28,8 @@ public class Level7Tests
         Play.WalkTo(12, 0);
         Assert.True(doors.GetCurrentAnimatorStateInfo(0).IsName("SO_Wall_Elevator_Guan"));
         Assert.True(Play.Result(2.5f));
+        EngineLoop.Run(6f);
+        Assert.Single(Game.Log, l => l.Contains("当前关卡结束"));
     }
 
     [Fact]

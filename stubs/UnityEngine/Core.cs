@@ -132,17 +132,12 @@ namespace UnityEngine
     {
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
-        public int value;
-
         /// <summary>Unity's built-in layers; the project's own layer table is not here, so its names give -1.</summary>
         public static int NameToLayer(string layerName)
         {
             int i = Array.IndexOf(builtIn, layerName);
             return string.IsNullOrEmpty(layerName) ? -1 : i;
         }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
     public static class Input
@@ -187,29 +182,18 @@ namespace UnityEngine
 
     public enum RuntimeInitializeLoadType
     {
-        AfterSceneLoad = 0,
         BeforeSceneLoad = 1,
-        AfterAssembliesLoaded = 2,
-        BeforeSplashScreen = 3,
-        SubsystemRegistration = 4,
     }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute()
-        {
-        }
-
         public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
         {
-            this.loadType = loadType;
         }
-
-        public RuntimeInitializeLoadType loadType { get; }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -218,11 +202,6 @@ namespace UnityEngine
 
         public FieldType GetStatic<FieldType>(string fieldName) => throw new PlatformNotSupportedException();
         public void CallStatic(string methodName, params object[] args) => throw new PlatformNotSupportedException();
-        public void Call(string methodName, params object[] args) => throw new PlatformNotSupportedException();
-
-        public void Dispose()
-        {
-        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction and UnityEvent with AddListener, RemoveListener,
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent with AddListener,
 // RemoveAllListeners and Invoke.
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -28,7 +27,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke(T0 arg0)
