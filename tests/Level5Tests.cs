@@ -37,7 +37,7 @@ public class Level5Tests
         Play.WalkTo(-6, 0);
         EngineLoop.Run(2f);
         Play.WalkTo(0, 6);
-        Assert.True(Play.Player.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("anim_player1_chi"));
+        Assert.True(Play.Posed("anim_player1_chi"));
         EngineLoop.Run(5.5f);
         Play.WalkTo(0, -6);
         Play.WalkTo(0, 6);

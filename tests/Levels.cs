@@ -140,11 +140,15 @@ public static class Play
     /// <summary>Waits until the player is caught (its caught pose), then for the game over two seconds later.</summary>
     public static bool CaughtThenResult(float maxSeconds)
     {
-        Game.Until(() => Player.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("anim_player1_beizhua1"), maxSeconds);
+        Game.Until(() => Posed("anim_player1_beizhua1"), maxSeconds);
         EngineLoop.Run(1.5f);
         Assert.False(Over);
         return Result(1f);
     }
+
+    /// <summary>Whether the player's model plays this animation state now.</summary>
+    public static bool Posed(string state) =>
+        Player.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
     public static bool Over => Game.Screen("ui_over") != null;
 
