@@ -11,11 +11,7 @@ public class Level2Tests
         map.Spot("Level2_Gongwei", 0, 6);
         map.Spot("Level2_Yinshui", 0, -6);
         map.Spot("Level2_Yinshuiji", 0, -7);
-        for (int i = 1; i <= 3; i++)
-        {
-            float[] way = i == 1 ? npcPath : new float[] { 40 + i * 10, 40, 40 + i * 10, 50 };
-            map.Patrol("Level2_NPC_" + i, "Level_2_Npc_" + i + "_Path", way);
-        }
+        map.Workers(3, npcPath);
         Play.Start(map, 2);
     }
 

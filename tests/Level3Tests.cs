@@ -9,10 +9,7 @@ public class Level3Tests
         var map = new LevelMap(3);
         map.Spot("Level3_Gongwei", 0, 0);
         map.Spot("Level3_JieKaFei", 6, 0);
-        for (int i = 1; i <= 2; i++)
-        {
-            map.Patrol("Level3_NPC_" + i, "Level_3_Npc_" + i + "_Path", 30 + i * 10, 30, 30 + i * 10, 40);
-        }
+        map.Workers(2);
         Play.Start(map, 3);
     }
 

@@ -16,11 +16,8 @@ public class Level5Tests
         map.Spot("Level5_JieFan2", -6, 0);
         map.Spot("Level5_JieFan3", 0, -6);
         for (int i = 1; i <= 3; i++)
-        {
             map.Spot("Level5_Fan" + i, 20 + i, 20);
-            float[] way = i == 1 ? npcPath : new float[] { 40 + i * 10, 40, 40 + i * 10, 50 };
-            map.Patrol("Level5_NPC_" + i, "Level_5_Npc_" + i + "_Path", way);
-        }
+        map.Workers(3, npcPath);
         Play.Start(map, 5);
     }
 

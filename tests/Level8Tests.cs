@@ -10,11 +10,7 @@ public class Level8Tests
         map.Spot("Level8_Gongwei", 0, 0);
         map.Trigger("WiFi_1", "Level8_Wifi", 6, 0, 3);
         map.Trigger("WiFi_2", "Level8_Wifi", -6, 0, 3);
-        for (int i = 1; i <= 2; i++)
-        {
-            float[] way = i == 1 ? npcPath : new float[] { 50, 40, 50, 50 };
-            map.Patrol("Level8_NPC_" + i, "Level_8_Npc_" + i + "_Path", way);
-        }
+        map.Workers(2, npcPath);
         Play.Start(map, 8);
         GameObject level = GameObject.Find("Level8");
         return new[] { level.FindChild("WiFi_1"), level.FindChild("WiFi_2") };

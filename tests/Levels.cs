@@ -46,6 +46,16 @@ public class LevelMap
         Path(pathName, xz);
     }
 
+    /// <summary>This level's workers 1..count, the first on the given waypoints if any, the others patrolling far off.</summary>
+    public void Workers(int count, float[] first = null)
+    {
+        for (int i = 1; i <= count; i++)
+        {
+            float[] way = i == 1 && first != null ? first : new float[] { 40 + i * 10, 40, 40 + i * 10, 50 };
+            Patrol("Level" + level + "_NPC_" + i, "Level_" + level + "_Npc_" + i + "_Path", way);
+        }
+    }
+
     public void Path(string name, params float[] xz)
     {
         GameObject holder = Child(name, 0, 0);
