@@ -57,16 +57,8 @@ namespace TinaX
         {
             foreach ((Action update, int order, long seq) entry in updates.OrderBy(u => u.order).ThenBy(u => u.seq).ToList())
             {
-                if (!updates.Contains(entry))
-                    continue;
-                try
-                {
-                    entry.update();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                if (updates.Contains(entry))
+                    EngineLoop.Try(entry.update);
             }
         }
 

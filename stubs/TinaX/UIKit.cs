@@ -144,20 +144,8 @@ namespace TinaX.UIKit
                 foreach (XUIBehaviour b in m.open.ToList())
                 {
                     if (b.updateEnabled && !b.closed)
-                        Try(b.Update);
+                        EngineLoop.Try(b.Update);
                 }
-            }
-        }
-
-        static void Try(Action step)
-        {
-            try
-            {
-                step();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
             }
         }
 
@@ -179,11 +167,11 @@ namespace TinaX.UIKit
             core.Inject(behaviour);
             open.Add(behaviour);
             Debug.Log("UIKit: open " + uiName);
-            Try(behaviour.Awake);
-            Try(behaviour.OnEnable);
-            Try(behaviour.Start);
+            EngineLoop.Try(behaviour.Awake);
+            EngineLoop.Try(behaviour.OnEnable);
+            EngineLoop.Try(behaviour.Start);
             if (args != null && args.Length > 0)
-                Try(() => behaviour.OnMessage("OnOpenUIMessage", args));
+                EngineLoop.Try(() => behaviour.OnMessage("OnOpenUIMessage", args));
         }
 
         static Component Placeholder(string name, Type type, Transform parent)
@@ -213,8 +201,8 @@ namespace TinaX.UIKit
             open.Remove(behaviour);
             due.RemoveAll(d => d.behaviour == behaviour);
             Debug.Log("UIKit: close " + behaviour.uiName);
-            Try(behaviour.OnDisable);
-            Try(behaviour.OnDestroy);
+            EngineLoop.Try(behaviour.OnDisable);
+            EngineLoop.Try(behaviour.OnDestroy);
             UnityEngine.Object.Destroy(behaviour.gameObject);
         }
 

@@ -66,14 +66,7 @@ namespace TinaX.VFSKit
             foreach ((int frame, Action answer) item in due.Where(d => d.frame < Time.frameCount).ToList())
             {
                 due.Remove(item);
-                try
-                {
-                    item.answer();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                EngineLoop.Try(item.answer);
             }
         }
 

@@ -18,14 +18,20 @@ namespace UnityEngine
 
         internal static GameObject[] LiveObjects() => objects.Where(o => !o.destroyed).ToArray();
 
-        static IEnumerable<MonoBehaviour> ActiveBehaviours()
+        /// <summary>The components of this type on the active live objects, as the frame starts a pass.</summary>
+        internal static List<T> Active<T>() =>
+            LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+
+        /// <summary>Runs a step; an exception is logged and play goes on, as Unity does with a script's.</summary>
+        internal static void Try(Action step)
         {
-            foreach (GameObject go in LiveObjects())
+            try
             {
-                if (!go.activeInHierarchy)
-                    continue;
-                foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-                    yield return mb;
+                step();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 
@@ -34,7 +40,7 @@ namespace UnityEngine
         {
             SynchronizationContext.SetSynchronizationContext(context);
             Time.Advance();
-            foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
+            foreach (MonoBehaviour mb in Active<MonoBehaviour>())
             {
                 if (mb.awoken || mb.destroyed || !mb.gameObject.activeInHierarchy)
                     continue;
@@ -44,7 +50,7 @@ namespace UnityEngine
                     mb.Send("OnEnable");
             }
             Physics.Simulate();
-            foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
+            foreach (MonoBehaviour mb in Active<MonoBehaviour>())
             {
                 if (mb.awoken && !mb.started && mb.enabled && !mb.destroyed)
                 {
@@ -52,7 +58,7 @@ namespace UnityEngine
                     mb.Send("Start");
                 }
             }
-            foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
+            foreach (MonoBehaviour mb in Active<MonoBehaviour>())
             {
                 if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
                     mb.Send("Update");
@@ -69,7 +75,7 @@ namespace UnityEngine
 
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
+            foreach (MonoBehaviour mb in Active<MonoBehaviour>())
             {
                 foreach (Coroutine co in mb.coroutines.ToArray())
                 {
@@ -155,16 +161,7 @@ namespace UnityEngine
                     posted.Clear();
                 }
                 foreach ((SendOrPostCallback d, object state) in now)
-                {
-                    try
-                    {
-                        d(state);
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
-                    }
-                }
+                    Try(() => d(state));
             }
 
             internal void Clear()

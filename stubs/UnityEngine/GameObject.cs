@@ -73,12 +73,17 @@ namespace UnityEngine
 
         void NotifyActive(bool on)
         {
-            if (!active)
-                return;
+            if (active)
+                SendToBehaviours(on ? "OnEnable" : "OnDisable");
+        }
+
+        /// <summary>Sends a script message to each of this object's behaviours that has woken and is enabled.</summary>
+        internal void SendToBehaviours(string message, object arg = null)
+        {
             foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
             {
                 if (mb.awoken && mb.enabled)
-                    mb.Send(on ? "OnEnable" : "OnDisable");
+                    mb.Send(message, arg);
             }
         }
 

@@ -123,7 +123,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<Collider> Colliders() =>
-            EngineLoop.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled);
+            EngineLoop.Active<Collider>().Where(c => c.enabled);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
@@ -144,7 +144,7 @@ namespace UnityEngine
         /// <summary>The physics step of a frame: agents move, then trigger messages go out.</summary>
         internal static void Simulate()
         {
-            foreach (NavMeshAgent agent in EngineLoop.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<NavMeshAgent>()).ToList())
+            foreach (NavMeshAgent agent in EngineLoop.Active<NavMeshAgent>())
                 agent.Tick();
 
             List<Collider> all = Colliders().ToList();
@@ -170,18 +170,9 @@ namespace UnityEngine
 
         static void Notify(Collider a, Collider b, string message)
         {
-            foreach (MonoBehaviour mb in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                if (mb.enabled && mb.awoken)
-                    mb.Send(message, b);
-            }
-            if (!b)
-                return;
-            foreach (MonoBehaviour mb in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                if (mb.enabled && mb.awoken)
-                    mb.Send(message, a);
-            }
+            a.gameObject.SendToBehaviours(message, b);
+            if (b)
+                b.gameObject.SendToBehaviours(message, a);
         }
 
         internal static void Reset() => touching.Clear();

@@ -2,7 +2,6 @@
 // the objects of the current scene but those kept across loads, and makes a blank scene of that
 // name active, holding what Unity's default new scene holds (a camera tagged MainCamera); then it
 // raises sceneLoaded.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -64,16 +63,7 @@ namespace UnityEngine.SceneManagement
             if (sceneLoaded == null)
                 return;
             foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
-            {
-                try
-                {
-                    handler(scene, mode);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
+                EngineLoop.Try(() => handler(scene, mode));
         }
 
         internal static void Reset()
