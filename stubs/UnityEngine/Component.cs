@@ -86,16 +86,14 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal object waitingOn;
         internal int stepFrame;
         internal float resumeTime;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        internal Coroutine(IEnumerator routine)
         {
-            this.owner = owner;
             this.routine = routine;
         }
 
@@ -103,16 +101,8 @@ namespace UnityEngine
         internal void Step()
         {
             stepFrame = Time.frameCount;
-            bool more;
-            try
-            {
-                more = routine.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                more = false;
-            }
+            bool more = false;
+            EngineLoop.Try(() => more = routine.MoveNext());
             if (!more)
             {
                 done = true;
@@ -191,7 +181,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var co = new Coroutine(this, routine);
+            var co = new Coroutine(routine);
             coroutines.Add(co);
             co.Step();
             return co;

@@ -169,7 +169,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            down = up = false;
+            EndFrame();
             mousePosition = Vector3.zero;
         }
     }

@@ -2,8 +2,7 @@
 // components), Destroy at the end of the frame, DestroyImmediate, DontDestroyOnLoad,
 // FindObjectOfType, and Unity's null: a destroyed object equals null and is false.
 using System;
-using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -76,21 +75,7 @@ namespace UnityEngine
             go.transform.root.gameObject.sceneId = SceneManagement.SceneManager.DontDestroyOnLoadHandle;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in EngineLoop.LiveObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                if (typeof(GameObject) == typeof(T))
-                    return (T)(Object)go;
-                foreach (Component c in go.components)
-                {
-                    if (c is T t && (!(c is Behaviour b) || b.enabled))
-                        return t;
-                }
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object =>
+            EngineLoop.Active<T>().FirstOrDefault(c => !(c is Behaviour b) || b.enabled);
     }
 }

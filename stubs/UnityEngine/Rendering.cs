@@ -14,11 +14,7 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
 
-        public static Camera main =>
-            EngineLoop.LiveObjects()
-                .Where(g => g.CompareTag("MainCamera") && g.activeInHierarchy)
-                .Select(g => g.GetComponent<Camera>())
-                .FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => EngineLoop.Active<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
