@@ -14,7 +14,7 @@ public class ControlTests
         Play.OpenHud();
         var touches = new List<object>();
         XEvent.Register(EventID.UI.JoyStickTouch, touches.Add, EventID.UI.Group);
-        RectTransform handle = (RectTransform)Game.Screen("ui_JoyStick").transform.Find("handle");
+        RectTransform handle = (RectTransform)Game.Part("ui_JoyStick", "handle");
         Transform player = Play.Player.transform;
 
         Input.PressMouse(new Vector3(500, 400));
@@ -42,7 +42,7 @@ public class ControlTests
     {
         Level1Tests.Start(30, 30, 30, 40);
         Camera.main.GetComponent<Level_CameraController_1>().enabled = false;
-        Transform arrow = Game.Screen("ui_Arrows").transform.Find("go_JianTou");
+        Transform arrow = Game.Part("ui_Arrows", "go_JianTou");
         Vector3 before = arrow.localPosition;
         Play.WalkTo(0, 6);
         EngineLoop.Step();
@@ -55,8 +55,8 @@ public class ControlTests
     public void TalkBubbleTypesTheLineForTheIndexThenHides()
     {
         Level1Tests.Start(30, 30, 30, 40);
-        Transform dialog = Game.Screen("ui_talkDialog").transform.Find("dialog");
-        Text txt = Game.Screen("ui_talkDialog").transform.Find("txt").GetComponent<Text>();
+        Transform dialog = Game.Part("ui_talkDialog", "dialog");
+        Text txt = Game.Part("ui_talkDialog", "txt").GetComponent<Text>();
         EngineLoop.Run(2.6f);
         Assert.Equal("好想跟前台小美聊天啊！", txt.text);
 
@@ -85,8 +85,8 @@ public class ControlTests
         EngineLoop.Step();
         var results = new List<bool>();
         cd.OnOpenUIMessage(2.5f, results.Add);
-        Transform bank = Game.Screen("ui_CD").transform.Find("bank");
-        Text time = Game.Screen("ui_CD").transform.Find("txt_time").GetComponent<Text>();
+        Transform bank = Game.Part("ui_CD", "bank");
+        Text time = Game.Part("ui_CD", "txt_time").GetComponent<Text>();
         EngineLoop.Step();
         Assert.Equal("2", time.text);
         EngineLoop.Run(1f);

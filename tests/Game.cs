@@ -31,6 +31,8 @@ public static class Game
 
     public static GameObject Screen(string name) => GameObject.Find(name);
 
+    public static Transform Part(string screen, string part) => Screen(screen).transform.Find(part);
+
     public static bool Logged(string text) => Log.Any(l => l.Contains(text));
 
     public static void Until(System.Func<bool> condition, float maxSeconds = 10f) =>

@@ -105,7 +105,7 @@ public static class Play
     }
 
     public static void Click(string screen, string button) =>
-        Game.Screen(screen).transform.Find(button).GetComponent<Button>().onClick.Invoke();
+        Game.Part(screen, button).GetComponent<Button>().onClick.Invoke();
 
     /// <summary>Main menu Play, the task screen's close, then the HUD's hint, as a player taps them.</summary>
     public static void OpenHud()
@@ -156,9 +156,9 @@ public static class Play
         return Result(1f);
     }
 
-    /// <summary>Whether the player's model plays this animation state now.</summary>
-    public static bool Posed(string state) =>
-        Player.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+    /// <summary>Whether the model under this object, the player's by default, plays this animation state now.</summary>
+    public static bool Posed(string state, Component on = null) =>
+        (on ?? Player).GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
     public static bool Over => Game.Screen("ui_over") != null;
 

@@ -8,7 +8,7 @@ public class OverTests
 {
     static Transform Over => Game.Screen("ui_over").transform;
 
-    static bool Shown(string part) => Over.Find(part).gameObject.activeSelf;
+    static bool Shown(string part) => Game.Part("ui_over", part).gameObject.activeSelf;
 
     static void Win()
     {
@@ -34,7 +34,7 @@ public class OverTests
         Assert.True(Shown("btn_1"));
         Assert.False(Shown("btn_2") || Shown("btn_3") || Shown("lose"));
         Assert.Equal(2, PlayerPrefs.GetInt("HasGameLevel"));
-        Assert.True(Over.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("anim_player1_beikua1"));
+        Assert.True(Play.Posed("anim_player1_beikua1", Over));
         Assert.Equal(Constant.Layer.UILayerId, Over.GetComponentInChildren<Animator>().transform.parent.gameObject.layer);
 
         Play.Click("ui_over", "btn_1");

@@ -6,8 +6,6 @@ using Xunit;
 
 public class ScreenTests
 {
-    static GameObject Part(string screen, string part) => Game.Screen(screen).transform.Find(part).gameObject;
-
     [Fact]
     public void MainMenuPlaysSelectsAndMutes()
     {
@@ -15,7 +13,7 @@ public class ScreenTests
         Game.Until(() => Game.Screen("ui_Main") != null);
         AudioSource music = GameObject.Find("BGSource").GetComponent<AudioSource>();
         AudioSource sounds = GameObject.Find("SoundSource").GetComponent<AudioSource>();
-        Toggle audio = Part("ui_Main", "toggle_audio").GetComponent<Toggle>();
+        Toggle audio = Game.Part("ui_Main", "toggle_audio").GetComponent<Toggle>();
         audio.isOn = false;
         Assert.Equal(0, music.volume);
         Assert.Equal(0, sounds.volume);
@@ -59,7 +57,7 @@ public class ScreenTests
         Game.Until(() => Game.Screen("ui_Main") != null);
         Play.Click("ui_Main", "btn_1");
         Game.Until(() => Game.Screen("ui_Task") != null);
-        Assert.True(Part("ui_Task", "img_3").activeSelf);
+        Assert.True(Game.Part("ui_Task", "img_3").gameObject.activeSelf);
         Transform task = Game.Screen("ui_Task").transform;
         Play.Click("ui_Task", "btn_close");
         for (int i = 1; i <= 8; i++)
@@ -76,8 +74,8 @@ public class ScreenTests
         XEvent.Register(EventID.GameLogic.Level4_GameEnter, p => entered = true, EventID.GameLogic.Group);
         Play.OpenHud();
         Assert.True(entered);
-        Assert.Equal(Constant.Title.level4, Part("ui_Game", "txt_game").GetComponent<Text>().text);
-        Assert.False(Part("ui_Game", "bg").activeSelf);
+        Assert.Equal(Constant.Title.level4, Game.Part("ui_Game", "txt_game").GetComponent<Text>().text);
+        Assert.False(Game.Part("ui_Game", "bg").gameObject.activeSelf);
 
         PlayerControllerBase before = Play.Player;
         Play.Click("ui_Game", "btn_return");

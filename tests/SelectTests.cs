@@ -3,7 +3,7 @@ using Xunit;
 
 public class SelectTests
 {
-    static Transform Lock(int level) => Game.Screen("ui_SelectLevel").transform.Find("btn_level" + level).GetChild(0);
+    static Transform Lock(int level) => Game.Part("ui_SelectLevel", "btn_level" + level).GetChild(0);
 
     [Fact]
     public void LevelSelectLocksTheLevelsAboveTheUnlockedOneAndLoadsAnUnlockedOne()
