@@ -82,12 +82,12 @@ public class AudioManager : IAudioManager
             return;
         }
         // On a cache miss the clip plays once the load finishes; two misses for the same name
-        // before either completes both reach Add, which throws on the duplicate key.
+        // before either completes both store the clip under the same key.
         VFS.I.LoadAsync<AudioClip>(Constant.Path.GetAudioClip(AudioName), (obj, err) =>
         {
             BGSource.clip = obj;
             BGSource.Play();
-            _AudioDic.Add(AudioName, obj);
+            _AudioDic[AudioName] = obj;
         });
     }
 
@@ -103,18 +103,18 @@ public class AudioManager : IAudioManager
         {
             SoundSource.clip = obj;
             SoundSource.Play();
-            _AudioDic.Add(SoundName, obj);
+            _AudioDic[SoundName] = obj;
         });
     }
 
     /// <summary>
-    /// Warms the cache without playing; a name already cached makes Add throw.
+    /// Warms the cache without playing; a name already cached is stored again.
     /// </summary>
     void ContinueAudio(string SoundName)
     {
         VFS.I.LoadAsync<AudioClip>(Constant.Path.GetAudioClip(SoundName), (obj, err) =>
         {
-            _AudioDic.Add(SoundName, obj);
+            _AudioDic[SoundName] = obj;
         });
     }
 }

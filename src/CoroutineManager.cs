@@ -122,12 +122,12 @@ public class CoroutineManager : ICoroutineManager
         {
             for (int i = 0; i < frame; i++)
                 yield return aframe;
-            // Runs until stopped through StopDoAction or StopAll; with repeatRate 0 or less it
-            // never yields and the loop stalls the frame.
+            // Runs until stopped through StopDoAction or StopAll; repeatRate 0 or less repeats
+            // every frame.
             while (true)
             {
                 action();
-                for (int i = 0; i < repeatRate; i++)
+                for (int i = 0; i < Mathf.Max(1, repeatRate); i++)
                     yield return aframe;
             }
         }

@@ -188,9 +188,10 @@ public class GameLogic : IGameLogic
             if ((bool)parm)
             {
                 //当前关卡结束，得到新的开放关卡
-                _gameManagerData.HasLevelIndex += 1;
+                _gameManagerData.HasLevelIndex = Mathf.Max(_gameManagerData.HasLevelIndex, _gameManagerData.LevelIndex + 1);
                 // Written to PlayerPrefs at once, so this is the value Start reads back next
-                // session; example: HasLevelIndex 2 becomes 3 and is stored under HasGameLevel.
+                // session; example: winning level 2 with HasLevelIndex 2 stores 3 under HasGameLevel,
+                // while winning an earlier level again leaves it.
                 PlayerPrefs.SetInt("HasGameLevel", _gameManagerData.HasLevelIndex);
             }
         }
@@ -206,7 +207,9 @@ public class GameLogic : IGameLogic
         GameLevelLogic.LogicDestroy();
 
         _gameManagerData.LevelIndex += 1;
-        _gameManagerData.HasLevelIndex += 1;
+        // The level moved to is unlocked; a win has already unlocked it, the ad reward after a loss
+        // unlocks it here.
+        _gameManagerData.HasLevelIndex = Mathf.Max(_gameManagerData.HasLevelIndex, _gameManagerData.LevelIndex);
         PlayerPrefs.SetInt("HasGameLevel", _gameManagerData.HasLevelIndex);
         // Wraps after the last level: with MaxLevelIndex 8, finishing level 8 takes LevelIndex to
         // 9, which resets to 1. HasLevelIndex is not wrapped.

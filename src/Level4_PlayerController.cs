@@ -196,9 +196,8 @@ public class Level4_PlayerController : PlayerControllerBase
             WCtime += Time.deltaTime;
             WCAlwayTime += Time.deltaTime;
            
-            // The truncated WCtime is 3 for the whole second 3.0–3.99, so this sound is requested
-            // every frame in that window.
-            if((int)WCtime >= 3 && (int)WCtime < 4)
+            // Played once, on the frame WCtime passes 3 s.
+            if(WCtime >= 3 && WCtime - Time.deltaTime < 3)
             {
                 audioManager.PlaySound(Constant.Audio.Audio_daojishi2 );
             }

@@ -258,11 +258,10 @@ public class Level_2_NPCController_1 : MonoBehaviour
         //扇形圆心
         vertices.Add(center);
         //顶点赋值
-        for (int i = 0; i < vertexCount; i++)
+        for (int i = 0; i <= vertexCount; i++)
         {
-            // The steps run from i-1, so the first ray starts one step before -angle/2 and the
-            // last stops short of +angle/2.
-            Vector3 rayDirection = Quaternion.Euler(0, -angle / 2 + offset * (i - 1), 0) * forward * radius + center;
+            // The rays run from -angle/2 to +angle/2.
+            Vector3 rayDirection = Quaternion.Euler(0, -angle / 2 + offset * i, 0) * forward * radius + center;
             vertices.Add(rayDirection);
         }
         //创建物体
@@ -273,7 +272,7 @@ public class Level_2_NPCController_1 : MonoBehaviour
     private GameObject CreateMesh(List<Vector3> vertices)
     {
         Mesh mesh = new Mesh();
-        // Triangle fan around vertex 0; n vertices give n-2 triangles, for example 101 give 99.
+        // Triangle fan around vertex 0; n vertices give n-2 triangles, for example 102 give 100.
         int trisCount = vertices.Count - 2;
         int[] trianglesStandard = new int[trisCount * 3];
         for (int i = 0; i < trisCount; i++)

@@ -135,6 +135,13 @@ public class Level_3_NPCController_1 : MonoBehaviour
         }
 
         var dis = Utility.Math.Distance_IgnoreHeight(transform.position, player.transform.position);
+        // Leaving a chat or a catch before it ends frees the agent and lets the next one start afresh.
+        if (dis >= 2.5 || isXunshi)
+        {
+            nav.isStopped = false;
+            LiaoTianTime = 0;
+            iskuajiang = true;
+        }
         // isXunshi blocks any new reaction after a chat, a catch or a Heshui pass until the player
         // is more than 5 units away again.
         if (dis <= 5  && isXunshi == false)

@@ -279,11 +279,10 @@ public class Level_5_NPCController_1 : MonoBehaviour
         // 创建顶点 list
         List<Vector3> vertices = new List<Vector3>();
         vertices.Add(center);
-        for (int i = 0; i < cricle_segments; ++i)
+        for (int i = 0; i <= cricle_segments; ++i)
         {
-            // Because it uses i-1, the first point sits one step before -angle/2 and the last one
-            // step before angle/2 minus a step.
-            Vector3 pos = Quaternion.Euler(0, -angle / 2 + delta * (i - 1), 0) * forward * radius + center;
+            // The points run from -angle/2 to +angle/2.
+            Vector3 pos = Quaternion.Euler(0, -angle / 2 + delta * i, 0) * forward * radius + center;
             vertices.Add(pos);
         }
         CreateMesh(vertices);
@@ -296,8 +295,8 @@ public class Level_5_NPCController_1 : MonoBehaviour
         int[] indices;
         // 需要创建的mesh对象
         Mesh mesh = new Mesh();
-        // A triangle fan of n vertices has n-2 triangles, all sharing vertex 0; for 101 vertices
-        // that is 99 triangles.
+        // A triangle fan of n vertices has n-2 triangles, all sharing vertex 0; for 102 vertices
+        // that is 100 triangles.
         int tc = vertices.Count - 2;
         // 根据以下公式创建多三角形顶点，确保不会遗漏顶点
         indices = new int[3 * tc];

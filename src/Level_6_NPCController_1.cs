@@ -275,11 +275,10 @@ public class Level_6_NPCController_1 : MonoBehaviour
         Vector3 forwardDir = t.forward;
         List<Vector3> vertices = new List<Vector3>();
         vertices.Add(center);
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i <= count; i++)
         {
-            // Fan of 100 rim points across angle, centred on t.forward. Because of (i - 1) the
-            // first point sits one step before -angle/2.
-            Vector3 vec3 = Quaternion.Euler(0, (-angle / 2 + chonRad * (i - 1)), 0) * forwardDir * radius + center;
+            // Fan of 101 rim points across angle, centred on t.forward, from -angle/2 to +angle/2.
+            Vector3 vec3 = Quaternion.Euler(0, (-angle / 2 + chonRad * i), 0) * forwardDir * radius + center;
             vertices.Add(vec3);
         }
         CreateMesh(vertices);

@@ -72,12 +72,14 @@ public class Level_GameLogic_1 : GameLevelLogicBase
         {
             Player.SetPlayerTargettPos(GoweiTran.position);
             Player.SetPlayerState(PlayerState.Gongwei);
+            Qiantai.Play("anim_player1_daiji1");
             return;
         }
         if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, HeshuichuTran.position) <= Mindisindex)
         {
             Player.SetPlayerTargettPos(HeshuichuTran.position);
             Player.SetPlayerState(PlayerState.Heshui);
+            Qiantai.Play("anim_player1_daiji1");
             return;
         }
         if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, LiaomeiTran.position) <= Mindisindex)
@@ -87,8 +89,8 @@ public class Level_GameLogic_1 : GameLevelLogicBase
             Qiantai.Play("anim_player1_liaotian1");
             return;
         }
-        // Released away from all spots, the player stands idle and the receptionist returns to
-        // idle.
+        // Released anywhere but reception, the receptionist returns to idle; away from all spots
+        // the player stands idle.
         Qiantai.Play("anim_player1_daiji1");
         Player.SetPlayerState(PlayerState.Zhan);
     }

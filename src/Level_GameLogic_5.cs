@@ -86,6 +86,11 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                 player_controller.Init();
                 setPlayer.Invoke(player_controller);
                 SetPlayer(player_controller);
+                XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
+                {
+                    // Runs 1 second after the player is loaded.
+                    OpenTaskDialog(Player.transform.position, 7);
+                }, 1);
             });
 
         cameraController = Camera.main.gameObject.AddComponent< Level_CameraController_5>();
@@ -103,13 +108,6 @@ public class Level_GameLogic_5 : GameLevelLogicBase
         XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_CD", ui_cd);
         talkDialog = new UI_TalkDialog();
         XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_talkDialog", talkDialog);
-
-        XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
-        {
-            // Runs 1 second later, on the assumption that the asynchronously loaded player exists
-            // by then.
-            OpenTaskDialog(Player.transform.position, 7);
-        }, 1);
     }
 
     public void JoyStickTouch(object param)

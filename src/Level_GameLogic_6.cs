@@ -71,6 +71,11 @@ public class Level_GameLogic_6 : GameLevelLogicBase
             Player.Init();
             setPlayer.Invoke(Player);
             SetPlayer(Player);
+            XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate
+            {
+                // The dialog opens 1 s after the player is loaded.
+                OpenTaskDialog(Player.transform.position, 10);
+            }, 1);
         });
 
         cameraController = Camera.main.gameObject.AddComponent<Level_CameraController_6>();
@@ -84,14 +89,6 @@ public class Level_GameLogic_6 : GameLevelLogicBase
 
         talkDialog = new UI_TalkDialog();
         XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_talkDialog", talkDialog);
-
-        XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate
-        {
-            // The dialog opens 1 s later so the asynchronously loaded player is likely to be
-            // there.
-            OpenTaskDialog(Player.transform.position, 10);
-        }, 1);
-        
     }
 
     /// <summary>

@@ -61,8 +61,8 @@ public abstract class PoolFactoryGameObject : IPoolFactoryGameObject
                 this.mPoolCreateCBK.Add(poolName, new List<Action<PoolModel>>() { _callback });
                 VFS.I.LoadAsync<GameObject>(this.GetFullPath(_name), (_GO, _E) =>
                     {
-                        // After an error with a null object the waiting list is never removed, so
-                        // later requests for this pool are queued and never answered.
+                        // After an error with a null object the waiting callers get nothing, and
+                        // the list is removed so the next request loads again.
                         if (_E!=null)
                         {
                             Debug.LogError(_E);
@@ -77,19 +77,23 @@ public abstract class PoolFactoryGameObject : IPoolFactoryGameObject
                             {
                                 for (int i = 0, length = list.Count; i < length; i++)
                                 {
-                                    // Each waiting caller gets its own instance, all with the
-                                    // _active flag of the first request.
+                                    // Each waiting caller gets its own instance; queued callers then
+                                    // set their own active flag.
                                     this.mPoolCreateCBK[poolName][i](new PoolModel(poolName, pool.Pop(_active)));
                                 }
                                 this.mPoolCreateCBK[poolName].Clear();
                                 this.mPoolCreateCBK.Remove(poolName);
                             }
                         }
+                        else
+                        {
+                            this.mPoolCreateCBK.Remove(poolName);
+                        }
                     });
             }
             else
             {
-                this.mPoolCreateCBK[poolName].Add(_callback);
+                this.mPoolCreateCBK[poolName].Add(_pm => { _pm.ModelGO.SetActive(_active); _callback(_pm); });
             }
         }
         else

@@ -56,8 +56,7 @@ public abstract class PoolFactorySpine : IPoolFactorySpine
                 this.mPoolCreateCBK.Add(poolName, new List<Action<PoolModel>>() { _callback });
                 SpineLoaded SL = new SpineLoaded();
                 // The pool is filled only when SpineLoaded invokes this callback; a null result
-                // leaves the waiting list in place, so this pool name gets no callbacks from then
-                // on.
+                // answers no waiting caller and removes the list, so the next request builds again.
                 SL.CreateSpine(this.GetFullPath(_name),
                     (Spine) =>
                     {
@@ -71,19 +70,22 @@ public abstract class PoolFactorySpine : IPoolFactorySpine
                             {
                                 for (int i = 0, length = list.Count; i < length; i++)
                                 {
-                                    // All waiting callers get instances with the _active flag of
-                                    // the first request.
+                                    // Queued callers set their own active flag on their instance.
                                     this.mPoolCreateCBK[poolName][i](new PoolModel(poolName, pool.Pop(_active)));
                                 }
                                 this.mPoolCreateCBK[poolName].Clear();
                                 this.mPoolCreateCBK.Remove(poolName);
                             }
                         }
+                        else
+                        {
+                            this.mPoolCreateCBK.Remove(poolName);
+                        }
                     });
             }
             else
             {
-                this.mPoolCreateCBK[poolName].Add(_callback);
+                this.mPoolCreateCBK[poolName].Add(_pm => { _pm.ModelGO.SetActive(_active); _callback(_pm); });
             }
         }
         else

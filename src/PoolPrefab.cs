@@ -136,8 +136,13 @@ public class PoolPrefab : MonoBehaviour
                 }
             }
         }
-        // A new instance is always active, whatever _active is.
-        return this.Instantiate();
+        // A new instance is made active, then turned off when _active is false.
+        GameObject instance = this.Instantiate();
+        if (instance != null && !_active)
+        {
+            instance.SetActive(false);
+        }
+        return instance;
     }
 
     /// <summary>
@@ -208,7 +213,8 @@ public class PoolPrefab : MonoBehaviour
         }
         GameObject instance = GameObject.Instantiate(this.m_prefab);
         instance.name = this.m_defaultName;
-        // The 0 is converted to false, so the clone keeps local coordinates under the pool.
+        // The 0 picks MonoExtension.SetParent, which resets the clone's local position, rotation
+        // and scale under the pool.
         instance.transform.SetParent(this.transform, 0);
         instance.SetActive(true);
 

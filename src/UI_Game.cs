@@ -227,6 +227,7 @@ public class UI_Game : XUIBehaviour
             if ((int)Attime >= MaxTime)
             {
                 isLiaomei = false;
+                isCDAction = false;
                 XEvent.Call(EventID.GameLogic.Level_GameOver, true, EventID.GameLogic.Group);
             }
         }

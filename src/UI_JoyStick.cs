@@ -114,8 +114,8 @@ public class UI_JoyStick : XUIBehaviour
             if (PlayerController != null)
             {
                 PlayerController.SetJoyStickPos(input);
-                XEvent.Call(EventID.UI.JoyStickTouch, false, EventID.UI.Group);
             }
+            XEvent.Call(EventID.UI.JoyStickTouch, false, EventID.UI.Group);
             background.transform.localPosition = startpos;
         }
     }

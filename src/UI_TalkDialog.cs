@@ -84,6 +84,7 @@ public class UI_TalkDialog : XUIBehaviour
                 str = "上班还摸鱼，扣你工资";
                 break;
         }
+        txt.DOKill();
         txt.DOText(str, 1.5f, true).OnComplete(() =>
         {
             dialog.gameObject.SetActive(false);

@@ -36,8 +36,14 @@ public class Level4Tests
     {
         Start();
         Play.OpenHud();
+        AudioSource sounds = GameObject.Find("SoundSource").GetComponent<AudioSource>();
         Play.WalkTo(6, 0);
-        Game.Until(() => Game.Logged("开始抓人"), 8.5f);
+        // The countdown sound starts once, at three seconds in the stall.
+        Game.Until(() => sounds.clip.name == Constant.Audio.Audio_daojishi2, 4f);
+        sounds.clip = null;
+        EngineLoop.Run(0.5f);
+        Assert.Null(sounds.clip);
+        Game.Until(() => Game.Logged("开始抓人"), 5f);
         Transform boss = GameObject.FindGameObjectWithTag("Level4_NPC_1").transform;
         Vector3 from = boss.position;
         EngineLoop.Run(0.25f);

@@ -13,6 +13,7 @@ public class OverTests
     static void Win()
     {
         Level2Tests.Start(30, 30, 30, 40);
+        Play.Logic.GetGameData().HasLevelIndex = 2;
         var player2 = new GameObject("Player2");
         new GameObject("Model").AddComponent<Animator>().transform.SetParent(player2.transform);
         AssetTable.Put(Constant.Path.GetEffect("1", "Player2"), player2);
@@ -33,7 +34,7 @@ public class OverTests
         Win();
         Assert.True(Shown("btn_1"));
         Assert.False(Shown("btn_2") || Shown("btn_3") || Shown("lose"));
-        Assert.Equal(2, PlayerPrefs.GetInt("HasGameLevel"));
+        Assert.Equal(3, PlayerPrefs.GetInt("HasGameLevel"));
         Assert.True(Play.Posed("anim_player1_beikua1", Over));
         Assert.Equal(Constant.Layer.UILayerId, Over.GetComponentInChildren<Animator>().transform.parent.gameObject.layer);
 
@@ -41,6 +42,7 @@ public class OverTests
         EngineLoop.Step();
         Assert.Null(Game.Screen("ui_over"));
         WaitForLevel(3);
+        Assert.Equal(3, PlayerPrefs.GetInt("HasGameLevel"));
     }
 
     [Fact]

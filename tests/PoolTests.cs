@@ -70,15 +70,21 @@ public class PoolTests
         Assert.Same(kept, pool.Pop());
         Assert.True(kept.activeSelf);
         Assert.Empty(pool.m_instanceList);
+        Assert.False(pool.Pop(false).activeSelf);
     }
 
     [Fact]
     public void GameObjectFactoryPopsByNameThroughOneLoadAndDestroysStrangers()
     {
         Start();
-        AssetTable.Put(Constant.Path.GetMissile("Cup"), new GameObject("Cup"));
         var factory = new CupFactory();
         var got = new List<PoolModel>();
+        // A failed load answers nothing, and the next request loads again.
+        AssetTable.Put(Constant.Path.GetMissile("Cup"), new TextAsset("not a cup"));
+        factory.PopAsync("Cup", got.Add);
+        EngineLoop.Step();
+        Assert.Empty(got);
+        AssetTable.Put(Constant.Path.GetMissile("Cup"), new GameObject("Cup"));
         factory.PopAsync("Cup", got.Add);
         factory.PopAsync("Cup", got.Add);
         Assert.Empty(got);
@@ -116,13 +122,20 @@ public class PoolTests
     }
 
     [Fact]
-    public void SpineFactoryAnswersNothingWhenAnAssetFailsToLoad()
+    public void SpineFactoryAnswersNothingWhenAnAssetFailsToLoadAndLoadsAgainNextTime()
     {
         Start();
         AssetTable.Put("Assets/App/Spine/hero_Material.mat", new TextAsset("not a material"));
         bool answered = false;
-        new HeroFactory().PopAsync("hero", m => answered = true);
+        var factory = new HeroFactory();
+        factory.PopAsync("hero", m => answered = true);
         EngineLoop.Run(0.5f);
         Assert.False(answered);
+
+        AssetTable.Put("Assets/App/Spine/hero_Material.mat", new Material(Shader.Find("Spine/Skeleton")));
+        PoolModel got = null;
+        factory.PopAsync("hero", m => got = m);
+        EngineLoop.Step();
+        Assert.NotNull(got?.ModelGO);
     }
 }

@@ -32,11 +32,13 @@ public class SelectTests
     public void AFinishedLevelIsReadBackOnTheNextStart()
     {
         Level2Tests.Start(30, 30, 30, 40);
+        // Winning an earlier level again unlocks nothing new.
+        Play.Logic.GetGameData().HasLevelIndex = 5;
         Play.WalkTo(0, 6);
         Assert.True(Play.Result(2.5f));
 
         Game.Boot(freshPrefs: false);
         Game.Until(() => Play.Logic?.GetGameData() != null);
-        Assert.Equal(2, Play.Logic.GetGameData().HasLevelIndex);
+        Assert.Equal(5, Play.Logic.GetGameData().HasLevelIndex);
     }
 }

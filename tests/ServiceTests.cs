@@ -45,11 +45,13 @@ public class ServiceTests
         Game.Boot();
         EngineLoop.Step();
         var co = Game.Service<ICoroutineManager>();
-        int frames = 0, timed = 0, repeats = 0, each2 = 0, stopped = 0;
+        int frames = 0, timed = 0, repeats = 0, each2 = 0, stopped = 0, each = 0;
         co.WaitFrameDoAction(() => frames++, 3);
         co.WaitTimeDoAction(() => timed++, 1f);
         Coroutine repeat = co.WaitTimeRunAction(() => repeats++, 0.5f, 1f);
         co.WaitFrameRunAction(() => each2++, 0, 2);
+        // A repeat rate of zero or less repeats every frame.
+        co.WaitFrameRunAction(() => each++, 0, 0);
         Coroutine never = co.WaitTimeDoAction(() => stopped++, 0.2f);
         co.StopDoAction(never);
 
@@ -70,6 +72,7 @@ public class ServiceTests
         Assert.Equal(3, repeats);
         int before = each2;
         Assert.True(before > 50);
+        Assert.InRange(each, 2 * before - 2, 2 * before + 2);
         co.StopAll();
         EngineLoop.Run(0.5f);
         Assert.Equal(before, each2);

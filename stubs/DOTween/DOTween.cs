@@ -1,5 +1,5 @@
 // Stand-in for DOTween: Text.DOText reveals the text over the seconds on the player loop, and
-// OnComplete runs at its end.
+// OnComplete runs at its end; DOKill drops a target's running tweens.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,6 +11,7 @@ namespace DG.Tweening
     public class Tween
     {
         internal TweenCallback onComplete;
+        internal object target;
         internal float duration;
         internal float elapsed;
         internal System.Action<float> apply;
@@ -34,7 +35,7 @@ namespace DG.Tweening
         /// <summary>Types endValue into the text, a share of its characters a frame, over duration seconds.</summary>
         public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true)
         {
-            var tween = new Tweener { duration = duration };
+            var tween = new Tweener { duration = duration, target = target };
             tween.apply = progress =>
             {
                 if (target)
@@ -43,6 +44,9 @@ namespace DG.Tweening
             DOTween.Add(tween);
             return tween;
         }
+
+        /// <summary>Drops the target's running tweens without completing them.</summary>
+        public static int DOKill(this Component target) => DOTween.Kill(target);
     }
 
     public static class DOTween
@@ -75,6 +79,8 @@ namespace DG.Tweening
                 }
             }
         }
+
+        internal static int Kill(object target) => running.RemoveAll(t => t.target == target);
 
         public static int KillAll()
         {

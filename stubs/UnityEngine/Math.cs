@@ -223,6 +223,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Tan(float f) => (float)Math.Tan(f);
         public static float Acos(float f) => (float)Math.Acos(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
