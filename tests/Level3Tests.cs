@@ -45,7 +45,7 @@ public class Level3Tests
         for (int i = 0; i < 40; i++)
         {
             XEvent.Call(EventID.UI.JoyStickTouch, true, EventID.UI.Group);
-            Play.Player.SetJoyStickPos(new Vector2(away.x, away.z));
+            Play.Player.SetJoyStickPos(Play.Stick(away));
             EngineLoop.Step();
             XEvent.Call(EventID.UI.JoyStickTouch, false, EventID.UI.Group);
             EngineLoop.Step();

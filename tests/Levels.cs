@@ -120,7 +120,7 @@ public static class Play
     }
 
     /// <summary>The stick direction that makes this level's player walk along the world direction.</summary>
-    static Vector2 Stick(Vector3 world)
+    public static Vector2 Stick(Vector3 world)
     {
         switch (level)
         {
