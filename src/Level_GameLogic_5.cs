@@ -243,7 +243,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
     }
     /// <summary>
     /// Countdown callback; if the player is still within range of the microwave when the heat ends,
-    /// eating starts by itself.
+    /// eating starts by itself, and a meal in hand goes in to heat.
     /// </summary>
     private void WeiBoluOver(bool isok)
     {
@@ -254,7 +254,12 @@ public class Level_GameLogic_5 : GameLevelLogicBase
             isReFanWanCheng = true;
             if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= Mindisindex)
             {
-                if (isHasRefan&& isReFanWanCheng)
+                // A meal in hand goes in to heat while the ready one is eaten, as on a release here.
+                if (isHasFan)
+                {
+                    JoyStickTouch(false);
+                }
+                else if (isHasRefan&& isReFanWanCheng)
                 {
                     Player.SetPlayerTargettPos(WeiBolu1.position);
                     Player.SetPlayerState(PlayerState.ChiFan);

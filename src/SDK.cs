@@ -138,8 +138,8 @@ public class SDK : MonoBehaviour
     public static void GetSdk()
     {
         // Outside Android the handles stay null, so each caller checks the platform again before
-        // using them.
-        if (Application.platform == RuntimePlatform.Android)
+        // using them; on Android they are made once and kept.
+        if (Application.platform == RuntimePlatform.Android && currActivity == null)
         {
             try
             {

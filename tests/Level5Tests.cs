@@ -45,6 +45,25 @@ public class Level5Tests
     }
 
     [Fact]
+    public void AMealCarriedInBeforeTheHeatEndsGoesInToHeat()
+    {
+        Start(30, 30, 30, 40);
+        var tasks = new List<object>();
+        XEvent.Register(EventID.GameLogic.Level5_GameTask, tasks.Add, EventID.GameLogic.Group);
+        Play.WalkTo(6, 0);
+        Play.WalkTo(0, 6);
+        // The second meal reaches the microwave before the first is heated: the player waits there.
+        Play.WalkTo(-6, 0);
+        Play.WalkTo(0, 6);
+        EngineLoop.Run(5.5f);
+        Play.WalkTo(0, -6);
+        Play.WalkTo(0, 6);
+        EngineLoop.Run(5.5f);
+        Assert.True(Play.Result(0.5f));
+        Assert.Equal(new object[] { 1, 2, 3 }, tasks);
+    }
+
+    [Fact]
     public void ACoworkerCatchesThePlayerAwayFromTheDesk()
     {
         Start(6, 6, 6, -6);
