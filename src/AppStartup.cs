@@ -16,7 +16,7 @@ public class AppStartup : MonoBehaviour
         // logged.
         IXCore core = TinaX.Services.VFSServiceExtend.UseVFS(XCore.New())
             .UseUIKit()
-            .OnServicesStartException((servive, err) =>
+            .OnServicesStartException((service, err) =>
             {
             });
 

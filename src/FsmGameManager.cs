@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class FsmGameManager : IFsmGameManager
 {
-    readonly private FsmGameFactory mCreater = new FsmGameFactory();
+    readonly private FsmGameFactory mCreator = new FsmGameFactory();
     readonly private Dictionary<string, FsmGameState> mDictState = new Dictionary<string, FsmGameState>();
     string mCurrentStateName = "";
 
@@ -28,7 +28,7 @@ public class FsmGameManager : IFsmGameManager
         {
             // Create returns null for unknown names; the null is still stored and OnInit then
             // throws.
-            nextState = mCreater.Create(_nextName);
+            nextState = mCreator.Create(_nextName);
             mDictState.Add(_nextName, nextState);
             nextState.OnInit();
         }

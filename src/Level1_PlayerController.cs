@@ -191,7 +191,7 @@ public class Level1_PlayerController : PlayerControllerBase
         }
 
     }
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         // Sets the transform directly, without CharacterController.Move collision checks.
         transform.position = pos;

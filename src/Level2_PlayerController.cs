@@ -80,7 +80,7 @@ public class Level2_PlayerController : PlayerControllerBase
             }
         }
     }
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         // Teleports the player and skips CharacterController collision.
         this.transform.position = pos;

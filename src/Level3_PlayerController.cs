@@ -149,7 +149,7 @@ public class Level3_PlayerController : PlayerControllerBase
         }
     }
 
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

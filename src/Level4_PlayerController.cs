@@ -164,7 +164,7 @@ public class Level4_PlayerController : PlayerControllerBase
         gamelogic4 = gamelogic;
     }
 
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

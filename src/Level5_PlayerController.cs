@@ -116,7 +116,7 @@ public class Level5_PlayerController : PlayerControllerBase
     {
         gamelogic5 = gamelogic;
     }
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

@@ -19,7 +19,7 @@ public class Level6_PlayerController : PlayerControllerBase
     float speed = 6f;
     Animator m_Animator;
     CharacterController characterController;
-    Level_GameLogic_6 gamelogic5;
+    Level_GameLogic_6 gamelogic6;
 
     GameObject PlayerNaiCha;
     bool isHasNaiCha = false;
@@ -35,7 +35,7 @@ public class Level6_PlayerController : PlayerControllerBase
             XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate
             {
                 isStop = true;
-                gamelogic5.NPCZhuaren();
+                gamelogic6.NPCZhuaren();
                 // Stops the animator on the camera's parent so the camera pose freezes once the
                 // player is spotted.
                 other.GetComponentInParent<Animator>().enabled = false;
@@ -158,10 +158,10 @@ public class Level6_PlayerController : PlayerControllerBase
 
     public void SetGameLogic(Level_GameLogic_6 gamelogic)
     {
-        gamelogic5 = gamelogic;
+        gamelogic6 = gamelogic;
     }
 
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

@@ -140,7 +140,7 @@ public class Level7_PlayerController : PlayerControllerBase
         gamelogic7 = gamelogic;
     }
 
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

@@ -148,7 +148,7 @@ public class Level8_PlayerController : PlayerControllerBase
         }
     }
 
-    public void SetPlayerTargettPos(Vector3 pos)
+    public void SetPlayerTargetPos(Vector3 pos)
     {
         transform.position = pos;
     }

@@ -196,16 +196,16 @@ public class Level_2_NPCController_1 : MonoBehaviour
     /// Returns the index of the closest waypoint. With equal distances the later index wins because
     /// the test is &lt;=.
     /// </summary>
-    private int RecentlyNavID()
+    private int NearestNavID()
     {
         int id = 0;
-        float disToaikefei = Utility.Math.Distance_IgnoreHeight(this.transform.position, NpcPathList[0].transform.position);
+        float minDis = Utility.Math.Distance_IgnoreHeight(this.transform.position, NpcPathList[0].transform.position);
         for (int i = 0; i < NpcPathList.Count; i++)
         {
             float dis = Utility.Math.Distance_IgnoreHeight(this.transform.position, NpcPathList[i].transform.position);
-            if (dis <= disToaikefei)
+            if (dis <= minDis)
             {
-                disToaikefei = dis;
+                minDis = dis;
                 id = i;
             }
         }
@@ -221,7 +221,7 @@ public class Level_2_NPCController_1 : MonoBehaviour
     /// <param name="angle">扇形角度</param>
     /// <param name="radius">扇形半径</param>
     /// <returns>使用伞攻击逻辑</returns>
-    public bool UmbrellaAttact(Transform attacker, Transform attacked, float angle, float radius)
+    public bool UmbrellaAttack(Transform attacker, Transform attacked, float angle, float radius)
     {
         Vector3 v = attacked.position - attacker.position;
         // The dot product gives the angle to the target in degrees. A target on the attacker's own

@@ -234,7 +234,7 @@ public class Level_5_NPCController_1 : MonoBehaviour
     /// 所以需重新筛选离新位置的位置进行行走
     /// </summary>
     /// <returns></returns>
-    private int RecentlyNavID()
+    private int NearestNavID()
     {
         int Index = 0;
         float lastDis = Utility.Math.Distance_IgnoreHeight(transform.position, NpcPathList[0].transform.position);
@@ -254,7 +254,7 @@ public class Level_5_NPCController_1 : MonoBehaviour
     // angle 攻击角度
     // radius 攻击半径
     // 是否攻击
-    public bool UmbrellaAttact(Transform attacker, Transform attacked, float angle, float radius)
+    public bool UmbrellaAttack(Transform attacker, Transform attacked, float angle, float radius)
     {
         // 获取目标对象和自身的方向矩阵
         Vector3 targetDir = attacked.position - attacker.position;
@@ -271,15 +271,15 @@ public class Level_5_NPCController_1 : MonoBehaviour
     public void ToDrawSectorSolid(Transform t,Vector3 center, float angle, float radius)
     {
         // cricle_segments为多少边圆绘制
-        int cricle_segments = 100;
+        int circle_segments = 100;
         // 每一块的夹角
-        float delta = angle / cricle_segments;
+        float delta = angle / circle_segments;
         // 获取方向向量
         Vector3 forward = t.forward;
         // 创建顶点 list
         List<Vector3> vertices = new List<Vector3>();
         vertices.Add(center);
-        for (int i = 0; i <= cricle_segments; ++i)
+        for (int i = 0; i <= circle_segments; ++i)
         {
             // The points run from -angle/2 to +angle/2.
             Vector3 pos = Quaternion.Euler(0, -angle / 2 + delta * i, 0) * forward * radius + center;

@@ -241,7 +241,7 @@ public class Level_6_NPCController_1 : MonoBehaviour
     /// Index of the nearest waypoint, ignoring height. The &lt;= means a tie goes to the later
     /// index. The list must not be empty.
     /// </summary>
-    private int RecentlyNavID()
+    private int NearestNavID()
     {
         int index = 0;
         float minDis = Utility.Math.Distance_IgnoreHeight(transform.position, NpcPathList[0].transform.position);
@@ -257,7 +257,7 @@ public class Level_6_NPCController_1 : MonoBehaviour
         return index;
     }
 
-    public bool UmbrellaAttact(Transform attacker, Transform attacked, float angle, float radius)
+    public bool UmbrellaAttack(Transform attacker, Transform attacked, float angle, float radius)
     {
         Vector3 dir = attacked.position - attacker.position;
         // Angle in degrees between the attacker's forward and the direction to the target. It is
@@ -271,14 +271,14 @@ public class Level_6_NPCController_1 : MonoBehaviour
     {
         int count = 100;
 
-        float chonRad = angle / count;
+        float offset = angle / count;
         Vector3 forwardDir = t.forward;
         List<Vector3> vertices = new List<Vector3>();
         vertices.Add(center);
         for (int i = 0; i <= count; i++)
         {
             // Fan of 101 rim points across angle, centred on t.forward, from -angle/2 to +angle/2.
-            Vector3 vec3 = Quaternion.Euler(0, (-angle / 2 + chonRad * i), 0) * forwardDir * radius + center;
+            Vector3 vec3 = Quaternion.Euler(0, (-angle / 2 + offset * i), 0) * forwardDir * radius + center;
             vertices.Add(vec3);
         }
         CreateMesh(vertices);
@@ -293,10 +293,10 @@ public class Level_6_NPCController_1 : MonoBehaviour
         Mesh mesh = new Mesh(); //网格
         // Triangle fan: each triangle joins the centre (0) with two neighbouring rim points, so n
         // vertices give n-2 triangles.
-        int columeCount = vertices.Count - 2;
-        int[] triangles = new int[3 * columeCount];
+        int trisCount = vertices.Count - 2;
+        int[] triangles = new int[3 * trisCount];
         //三角形的绘制是顺时针方向
-        for (int i = 0; i < columeCount; i++)
+        for (int i = 0; i < trisCount; i++)
         {
             triangles[3 * i] = 0;
             triangles[3 * i + 1] = i + 1;

@@ -9,17 +9,17 @@ using TinaX.VFSKit;
 public class Level_GameLogic_1 : GameLevelLogicBase
 {
     private int Level;
-    private int Mindisindex = 2;
+    private int SnapDistance = 2;
     private Level_1_NPCController_1 npc;
     private GameLogic gameLogic;
     private Level1_PlayerController Player;
     private Level_CameraController_1 cameraController;
     private IEventTicket TouchUpEvent;
     private Animator Qiantai;
-    private Transform GoweiTran;
+    private Transform GongweiTran;
     private Transform HeshuichuTran;
     private Transform LiaomeiTran;
-    private bool isTouchu = false;
+    private bool isTouch = false;
     private UI_TalkDialog talkDialog;
     public void SetPlayer(Level1_PlayerController player)
     {
@@ -28,9 +28,9 @@ public class Level_GameLogic_1 : GameLevelLogicBase
         Player.transform.position = GameObject.FindGameObjectWithTag("Level1_Gongwei").transform.position;
         npc = GameObject.FindGameObjectWithTag("Level1_NPC").AddComponent<Level_1_NPCController_1>();
         npc.Init();
-        // GoweiTran is set in Init, which runs before the asynchronous load callback calls this
+        // GongweiTran is set in Init, which runs before the asynchronous load callback calls this
         // method.
-        Player.SetPlayerTargettPos(GoweiTran.position);
+        Player.SetPlayerTargetPos(GongweiTran.position);
         cameraController.SetPlayer(Player);
     }
     public void Init(SetPlayerInit setPlayer)
@@ -49,7 +49,7 @@ public class Level_GameLogic_1 : GameLevelLogicBase
         cameraController = Camera.main.gameObject.AddComponent<Level_CameraController_1>();
         cameraController.Init();
         TouchUpEvent = XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
-        GoweiTran = GameObject.FindGameObjectWithTag("Level1_Gongwei").transform;
+        GongweiTran = GameObject.FindGameObjectWithTag("Level1_Gongwei").transform;
         HeshuichuTran = GameObject.FindGameObjectWithTag("Level1_Yinshui").transform;
         LiaomeiTran = GameObject.FindGameObjectWithTag("Level1_LiaoTian").transform;
         Qiantai = GameObject.FindGameObjectWithTag("Level1_qiantai").transform.GetComponentInChildren<Animator>();
@@ -60,31 +60,31 @@ public class Level_GameLogic_1 : GameLevelLogicBase
     {
         // true means the joystick is pressed: the player moves. false means released: the player
         // snaps to a nearby spot.
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
             return;
         }
         // Checks run in order desk, cooler, reception. If spots are within 2 units of each other,
         // the desk wins.
-        if(Utility.Math.Distance_IgnoreHeight(Player.transform.position,GoweiTran.position)<=Mindisindex)
+        if(Utility.Math.Distance_IgnoreHeight(Player.transform.position,GongweiTran.position)<=SnapDistance)
         {
-            Player.SetPlayerTargettPos(GoweiTran.position);
+            Player.SetPlayerTargetPos(GongweiTran.position);
             Player.SetPlayerState(PlayerState.Gongwei);
             Qiantai.Play("anim_player1_daiji1");
             return;
         }
-        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, HeshuichuTran.position) <= Mindisindex)
+        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, HeshuichuTran.position) <= SnapDistance)
         {
-            Player.SetPlayerTargettPos(HeshuichuTran.position);
+            Player.SetPlayerTargetPos(HeshuichuTran.position);
             Player.SetPlayerState(PlayerState.Heshui);
             Qiantai.Play("anim_player1_daiji1");
             return;
         }
-        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, LiaomeiTran.position) <= Mindisindex)
+        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, LiaomeiTran.position) <= SnapDistance)
         {
-            Player.SetPlayerTargettPos(LiaomeiTran.position);
+            Player.SetPlayerTargetPos(LiaomeiTran.position);
             Player.SetPlayerState(PlayerState.Liaomei);
             Qiantai.Play("anim_player1_liaotian1");
             return;

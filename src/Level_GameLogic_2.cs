@@ -11,7 +11,7 @@ public class Level_GameLogic_2 : GameLevelLogicBase
     /// <summary>
     /// 间隔一定距离才能点击
     /// </summary>
-    private int Mindisindex = 2;
+    private int SnapDistance = 2;
     /// <summary>
     /// 第一个Npc
     /// </summary>
@@ -24,10 +24,10 @@ public class Level_GameLogic_2 : GameLevelLogicBase
     private Level2_PlayerController Player;
     private Level_CameraController_2 cameraController;
     private IEventTicket TouchUpEvent;
-    private Transform GoweiTran;
+    private Transform GongweiTran;
     private Transform HeshuichuTran;
     private Transform StartPos;
-    private bool isTouchu = false;
+    private bool isTouch = false;
     private UI_TalkDialog talkDialog;
 
     public void SetPlayer(Level2_PlayerController player)
@@ -42,7 +42,7 @@ public class Level_GameLogic_2 : GameLevelLogicBase
         npc1.Init(1);
         npc2.Init(2);
         npc3.Init(3);
-        Player.SetPlayerTargettPos(StartPos.position);
+        Player.SetPlayerTargetPos(StartPos.position);
         cameraController.SetPlayer(Player);
         // Shows dialog message 3 one second after spawn.
         XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(()=> { OpenTaskDialog(Player.transform.position, 3); },1f);
@@ -59,29 +59,29 @@ public class Level_GameLogic_2 : GameLevelLogicBase
         cameraController = Camera.main.gameObject.AddComponent<Level_CameraController_2>();
         cameraController.Init();
         TouchUpEvent = XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
-        GoweiTran = GameObject.FindGameObjectWithTag("Level2_Gongwei").transform;
+        GongweiTran = GameObject.FindGameObjectWithTag("Level2_Gongwei").transform;
         HeshuichuTran = GameObject.FindGameObjectWithTag("Level2_Yinshui").transform;
         talkDialog = new UI_TalkDialog();
         XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_talkDialog", talkDialog);
     }
     public void JoyStickTouch(object param)
     {
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
             return;
         }
         // The desk is checked before the cooler; when both are within 2 units, the desk wins.
-        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GoweiTran.position) <= Mindisindex)
+        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= SnapDistance)
         {
-            Player.SetPlayerTargettPos(GoweiTran.position);
+            Player.SetPlayerTargetPos(GongweiTran.position);
             Player.SetPlayerState(PlayerState.Gongwei);
             return;
         }
-        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, HeshuichuTran.position) <= Mindisindex)
+        if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, HeshuichuTran.position) <= SnapDistance)
         {
-            Player.SetPlayerTargettPos(HeshuichuTran.position);
+            Player.SetPlayerTargetPos(HeshuichuTran.position);
             Player.SetPlayerState(PlayerState.Heshui);
             return;
         }

@@ -16,7 +16,7 @@ public class Level_GameLogic_3 : GameLevelLogicBase
     /// <summary>
     /// Snap radius in world units for the desk and coffee spots on release.
     /// </summary>
-    int Mindisindex = 2;
+    int SnapDistance = 2;
     Level_3_NPCController_1 npc1;
     Level_3_NPCController_1 npc2;
     GameLogic gameLogic;
@@ -24,15 +24,15 @@ public class Level_GameLogic_3 : GameLevelLogicBase
     Level_CameraController_3 cameraController;
 
     private IEventTicket TouchUpEvent;
-    Transform GoweiTran;
+    Transform GongweiTran;
     Transform JieKafeiTran;
 
-    bool isTouchu;
+    bool isTouch;
 
     UI_TalkDialog talkDialog;
 
     /// <summary>
-    /// Runs from the async load callback, so it depends on Init having already set GoweiTran and
+    /// Runs from the async load callback, so it depends on Init having already set GongweiTran and
     /// cameraController synchronously.
     /// </summary>
     public void SetPlayer(Level3_PlayerController player)
@@ -43,7 +43,7 @@ public class Level_GameLogic_3 : GameLevelLogicBase
 
         npc1.Init(1);
         npc2.Init(2);
-        Player.SetPlayerTargettPos(GoweiTran.position);
+        Player.SetPlayerTargetPos(GongweiTran.position);
         cameraController.SetPlayer(Player);
     }
 
@@ -67,7 +67,7 @@ public class Level_GameLogic_3 : GameLevelLogicBase
 
         TouchUpEvent = XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
 
-        GoweiTran = GameObject.FindGameObjectWithTag("Level3_Gongwei").transform;
+        GongweiTran = GameObject.FindGameObjectWithTag("Level3_Gongwei").transform;
         JieKafeiTran = GameObject.FindGameObjectWithTag("Level3_JieKaFei").transform;
 
         talkDialog = new UI_TalkDialog();
@@ -80,8 +80,8 @@ public class Level_GameLogic_3 : GameLevelLogicBase
     /// </summary>
     public void JoyStickTouch(object param)
     {
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
 
             Player.SetPlayerState(PlayerState.Move);
@@ -89,16 +89,16 @@ public class Level_GameLogic_3 : GameLevelLogicBase
         else
         {
             // If both spots are within 2 units, the desk wins.
-            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GoweiTran.position) <= Mindisindex)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= SnapDistance)
             {
-                Player.SetPlayerTargettPos(GoweiTran.position);
+                Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);
                 return;
             }
 
-            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieKafeiTran.position ) <= Mindisindex)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieKafeiTran.position ) <= SnapDistance)
             {
-                Player.SetPlayerTargettPos(JieKafeiTran.position);
+                Player.SetPlayerTargetPos(JieKafeiTran.position);
                 Player.SetPlayerState(PlayerState.JieKaFei);
                 return;
             }

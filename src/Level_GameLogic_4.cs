@@ -20,7 +20,7 @@ public class Level_GameLogic_4:GameLevelLogicBase
     private IEventTicket TouchUpEvent;//监听摇杆按钮
     private IEventTicket LevelEnterEvent;
     #region 成员变量
-    private bool isTouchu;
+    private bool isTouch;
     private bool IsDuocang;
     private Transform StartPos;
     #endregion
@@ -41,7 +41,7 @@ public class Level_GameLogic_4:GameLevelLogicBase
         // and coworker must already be in the scene by then.
         StartPos = GameObject.FindGameObjectWithTag("Level4_StartPos").transform;
         npc1 = GameObject.FindGameObjectWithTag("Level4_NPC_1").AddComponent<Level_4_NPCController_1>();
-        Player.SetPlayerTargettPos(StartPos.position);
+        Player.SetPlayerTargetPos(StartPos.position);
         Player.SetGameLogic(this);
         cameraController.SetPlayer(Player);
     }
@@ -82,8 +82,8 @@ public class Level_GameLogic_4:GameLevelLogicBase
     {
         // The event payload must be a bool: true while the stick is held, false when it is
         // released.
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
         }

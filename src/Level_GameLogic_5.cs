@@ -17,7 +17,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
 {
     private int TaskIndex = 0;//任务进度
     //NPC检测点距离
-    private int Mindisindex = 2;
+    private int SnapDistance = 2;
     private float MaxWeiboluTime = 3;//微波炉时间
     private int MaxTaskIndex = 3;
     private Level_5_NPCController_1 npc1;
@@ -28,7 +28,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
     private AudioManager audioManager;
     private IEventTicket TouchUpEvent;//监听摇杆按钮
     #region 成员变量
-    private bool isTouchu;
+    private bool isTouch;
     private bool isHasFan;//是否拿到饭
     private bool isHasRefan;//是否热饭
     private bool isReFanWanCheng;//热饭完成
@@ -70,7 +70,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
         npc1.Init(1);
         npc2.Init(2);
         npc3.Init(3);
-        Player.SetPlayerTargettPos(StartPos.position);
+        Player.SetPlayerTargetPos(StartPos.position);
         Player.SetGameLogic(this);
         cameraController.SetPlayer(Player);
     }
@@ -115,8 +115,8 @@ public class Level_GameLogic_5 : GameLevelLogicBase
         // Input is ignored during the 2-second meal so the player cannot leave while eating.
         if (isChifan)
             return;
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
         }
@@ -125,7 +125,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
             if (isHasFan)//如果手里有饭
             {
                 Player.SetPlayerState(PlayerState.Zhan);
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= Mindisindex)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= SnapDistance)
                 {
                     if (isHasRefan)
                     {
@@ -133,7 +133,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                         {
                             // Eating now: reached when the heated meal is ready and isHasFan is
                             // still set.
-                            Player.SetPlayerTargettPos(WeiBolu1.position);
+                            Player.SetPlayerTargetPos(WeiBolu1.position);
                             Player.SetPlayerState(PlayerState.ChiFan);
 
                             ui_cd.OnOpenUIMessage(MaxWeiboluTime, WeiBoluOver);
@@ -161,7 +161,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                     {
                         // First release at the microwave with a meal starts heating; the meal
                         // leaves the player's hands and the countdown calls WeiBoluOver.
-                        Player.SetPlayerTargettPos(WeiBolu1.position);
+                        Player.SetPlayerTargetPos(WeiBolu1.position);
                         Player.SetPlayerState(PlayerState.Zhan);
                         ui_cd.OnOpenUIMessage(MaxWeiboluTime, WeiBoluOver);
                         PlayerFan.transform.localScale = Vector3.zero;
@@ -173,34 +173,34 @@ public class Level_GameLogic_5 : GameLevelLogicBase
             else
             {
                 Player.SetPlayerState(PlayerState.Zhan);
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, Gongwei.position) <= Mindisindex)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, Gongwei.position) <= SnapDistance)
                 {
-                    Player.SetPlayerTargettPos(Gongwei.position);
+                    Player.SetPlayerTargetPos(Gongwei.position);
                     Player.SetPlayerState(PlayerState.Gongwei);
                 }
 
                 // Each meal can be picked up once, because its object is hidden afterwards; the
                 // checks are not exclusive, so points closer together than the range can all match
                 // on one release.
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan1.position) <= Mindisindex && FanObj1.activeSelf)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan1.position) <= SnapDistance && FanObj1.activeSelf)
                 {
-                    Player.SetPlayerTargettPos(JieFan1.position);
+                    Player.SetPlayerTargetPos(JieFan1.position);
                     Player.SetPlayerState(PlayerState.DuanFan);
                     FanObj1.SetActive(false);
                     JieFan1.gameObject.SetActive(false);
                     isHasFan = true;
                 }
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan2.position) <= Mindisindex && FanObj2.activeSelf)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan2.position) <= SnapDistance && FanObj2.activeSelf)
                 {
-                    Player.SetPlayerTargettPos(JieFan2.position);
+                    Player.SetPlayerTargetPos(JieFan2.position);
                     Player.SetPlayerState(PlayerState.DuanFan);
                     FanObj2.SetActive(false);
                     JieFan2.gameObject.SetActive(false);
                     isHasFan = true;
                 }
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan3.position) <= Mindisindex && FanObj3.activeSelf)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, JieFan3.position) <= SnapDistance && FanObj3.activeSelf)
                 {
-                    Player.SetPlayerTargettPos(JieFan3.position);
+                    Player.SetPlayerTargetPos(JieFan3.position);
                     Player.SetPlayerState(PlayerState.DuanFan);
                     FanObj3.SetActive(false);
                     JieFan3.gameObject.SetActive(false);
@@ -208,13 +208,13 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                 }
                 // Eating on release after the heat has finished, once the player holds no new
                 // meal.
-                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= Mindisindex)
+                if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= SnapDistance)
                 {
                     if (isHasRefan)
                     {
                         if (isReFanWanCheng)
                         {
-                            Player.SetPlayerTargettPos(WeiBolu1.position);
+                            Player.SetPlayerTargetPos(WeiBolu1.position);
                             Player.SetPlayerState(PlayerState.ChiFan);
                             isChifan = true;
                             XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
@@ -252,7 +252,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
             Debug.Log("热饭完成");
             audioManager.PlaySound(Constant.Audio.Audio_weibolu);
             isReFanWanCheng = true;
-            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= Mindisindex)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, WeiBolu1.position) <= SnapDistance)
             {
                 // A meal in hand goes in to heat while the ready one is eaten, as on a release here.
                 if (isHasFan)
@@ -261,7 +261,7 @@ public class Level_GameLogic_5 : GameLevelLogicBase
                 }
                 else if (isHasRefan&& isReFanWanCheng)
                 {
-                    Player.SetPlayerTargettPos(WeiBolu1.position);
+                    Player.SetPlayerTargetPos(WeiBolu1.position);
                     Player.SetPlayerState(PlayerState.ChiFan);
                     isChifan = true;
                     XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>

@@ -24,12 +24,12 @@ public class Level_GameLogic_6 : GameLevelLogicBase
     IEventTicket TouchUpEvent;
 
     Transform StartPos;
-    bool isTouchu = false;
+    bool isTouch = false;
 
     Transform NaiChaTran;
     Transform GongweiTran;
 
-    int Mindisindex = 2;
+    int SnapDistance = 2;
 
     GameObject NaiChaObj;
 
@@ -47,7 +47,7 @@ public class Level_GameLogic_6 : GameLevelLogicBase
         npc1 = GameObject.FindGameObjectWithTag("Level6_NPC_1").AddComponent<Level_6_NPCController_1>();
         npc1.Init(1);
 
-        Player.SetPlayerTargettPos(StartPos.position);
+        Player.SetPlayerTargetPos(StartPos.position);
         Player.SetGameLogic(this);
 
         cameraController.SetPlayer(Player);
@@ -98,8 +98,8 @@ public class Level_GameLogic_6 : GameLevelLogicBase
     /// </summary>
     public void JoyStickTouch(object param)
     {
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
         }
@@ -107,17 +107,17 @@ public class Level_GameLogic_6 : GameLevelLogicBase
         {
             Player.SetPlayerState(PlayerState.Zhan);
 
-            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, NaiChaTran.position) <= Mindisindex)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, NaiChaTran.position) <= SnapDistance)
             {
-                Player.SetPlayerTargettPos(NaiChaTran.position);
+                Player.SetPlayerTargetPos(NaiChaTran.position);
                 Player.SetPlayerState(PlayerState.NaiCha);
                 NaiChaObj.SetActive(false);
             }
 
-            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= Mindisindex)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= SnapDistance)
             {
                 audioManager.PlaySound(Constant.Audio.Audio_zhujue_shuang6);
-                Player.SetPlayerTargettPos(GongweiTran.position);
+                Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);
             }
         }

@@ -27,12 +27,12 @@ public class Level_GameLogic_7 : GameLevelLogicBase
     /// </summary>
     private IEventTicket TouchUpEvent;
 
-    Transform GoweiTran;
+    Transform GongweiTran;
     Transform JieKafeiTran;
 
-    bool isTouchu;
+    bool isTouch;
 
-    int Mindisindex = 2;
+    int SnapDistance = 2;
 
     UI_TalkDialog talkDialog;
 
@@ -49,9 +49,9 @@ public class Level_GameLogic_7 : GameLevelLogicBase
         npc3.Init(3);
 
         Player.SetGameLogic(this);
-        // Puts the player at the desk at the start. GoweiTran is set in Init after the load
+        // Puts the player at the desk at the start. GongweiTran is set in Init after the load
         // request, which works because the load callback comes later.
-        Player.SetPlayerTargettPos(GoweiTran.position);
+        Player.SetPlayerTargetPos(GongweiTran.position);
   
         cameraController.SetPlayer(Player);
     }
@@ -72,7 +72,7 @@ public class Level_GameLogic_7 : GameLevelLogicBase
         TouchUpEvent = TinaX.XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
         LevelEnterEvent = TinaX.XEvent.Register(EventID.GameLogic.Level7_GameEnter, Level7_GameEnter, EventID.GameLogic.Group);
 
-        GoweiTran = GameObject.FindGameObjectWithTag("Level7_Gongwei").transform;
+        GongweiTran = GameObject.FindGameObjectWithTag("Level7_Gongwei").transform;
 
         //开对话框
         talkDialog = new UI_TalkDialog();
@@ -82,21 +82,21 @@ public class Level_GameLogic_7 : GameLevelLogicBase
 
     /// <summary>
     /// A true param means touch start (walk). On release the player snaps to the desk when within
-    /// Mindisindex (2 units), otherwise stands.
+    /// SnapDistance (2 units), otherwise stands.
     /// </summary>
     public void JoyStickTouch(object param)
     {
-        isTouchu =(bool)param;
-        if (isTouchu)
+        isTouch =(bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
         }
         else
         {
-            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GoweiTran.position);
-            if (dis1 <= Mindisindex)
+            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position);
+            if (dis1 <= SnapDistance)
             {
-                Player.SetPlayerTargettPos(GoweiTran.position);
+                Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);
             }
             else

@@ -26,12 +26,12 @@ public class Level_GameLogic_8 : GameLevelLogicBase
     /// </summary>
     private IEventTicket TouchUpEvent;
 
-    Transform GoweiTran;
+    Transform GongweiTran;
     Transform JieKafeiTran;
 
-    bool isTouchu;
+    bool isTouch;
 
-    int Mindisindex = 2;
+    int SnapDistance = 2;
 
     UI_TalkDialog talkDialog;
 
@@ -43,9 +43,9 @@ public class Level_GameLogic_8 : GameLevelLogicBase
         npc1.Init(1);
         npc2.Init(2);
 
-        // GoweiTran is assigned later in Init than the load request, and is read here inside the
+        // GongweiTran is assigned later in Init than the load request, and is read here inside the
         // load callback.
-        Player.SetPlayerTargettPos(GoweiTran.position);
+        Player.SetPlayerTargetPos(GongweiTran.position);
 
         cameraController.SetPlayer(Player);
     }
@@ -68,23 +68,23 @@ public class Level_GameLogic_8 : GameLevelLogicBase
         cameraController.Init();
         TouchUpEvent = TinaX.XEvent.Register(EventID.UI.JoyStickTouch, JoyStickTouch, EventID.UI.Group);
 
-        GoweiTran = GameObject.FindGameObjectWithTag("Level8_Gongwei").transform;
+        GongweiTran = GameObject.FindGameObjectWithTag("Level8_Gongwei").transform;
     }
 
     public void JoyStickTouch(object param)
     {
-        isTouchu = (bool)param;
-        if (isTouchu)
+        isTouch = (bool)param;
+        if (isTouch)
         {
             Player.SetPlayerState(PlayerState.Move);
         }
         else
         {
-            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GoweiTran.position);
+            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position);
             // Priority on release: desk first, then Wi-Fi phone, otherwise stand.
-            if (dis1 <= Mindisindex)
+            if (dis1 <= SnapDistance)
             {
-                Player.SetPlayerTargettPos(GoweiTran.position);
+                Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);
             }
             else

@@ -43,7 +43,7 @@ public class UI_Main : XUIBehaviour
     {
         base.Start();
         btn_1.onClick.AddListener(Action_Game);
-        btn_2.onClick.AddListener(SeleceLevel);
+        btn_2.onClick.AddListener(SelectLevel);
         yinSiBtn.onClick.AddListener(showYinSi);
 
         toggle_audio.onValueChanged.AddListener(OnClick_toggle);
@@ -66,7 +66,7 @@ public class UI_Main : XUIBehaviour
         Close();
     }
 
-    private void SeleceLevel()
+    private void SelectLevel()
     {
         XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_SelectLevel", new UI_SelectLevel());
         Close();

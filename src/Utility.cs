@@ -19,7 +19,7 @@ public static class Utility
             float _angle = Angle;
             // Ray count per side. Raising it gives finer coverage but costs two more raycasts per
             // step when nothing is seen.
-            float laycast_count = 70;
+            float raycast_count = 70;
 
             // The forward ray is tested on its own first because the loop starts at one step off
             // centre and never casts at zero.
@@ -30,8 +30,8 @@ public static class Utility
 
             // Example: Angle 90 gives 45/70, about 0.64 degrees per step. The last pair, at i =
             // 69, lands exactly on plus and minus 45.
-            float angle_unit = _angle/2 / laycast_count ;
-            for ( int i = 0; i < laycast_count ; i++)
+            float angle_unit = _angle/2 / raycast_count ;
+            for ( int i = 0; i < raycast_count ; i++)
             {
                 
                 if ( LookAround(Npc , Quaternion.Euler(0 , (-1) * angle_unit *(i+1) , 0) , height , Color.green ) || LookAround(Npc , Quaternion.Euler(0 , angle_unit *(i+1) , 0) , height , Color.green ))
@@ -50,14 +50,14 @@ public static class Utility
         /// A wall in front of the player blocks the sight line. DebugColor is not used; the debug
         /// ray is always drawn blue.
         /// </summary>
-        public static bool LookAround(Transform attacker, Quaternion eulerAnger , float height , Color DebugColor)
+        public static bool LookAround(Transform attacker, Quaternion eulerAngle , float height , Color DebugColor)
         {
             float _height;
             RaycastHit hit;
 
             // height is used as the ray length, not as a vertical offset. The rotation is applied
             // to forward, so only yaw turns the ray.
-            if(Physics.Raycast(attacker.transform.position,eulerAnger * attacker.transform.forward ,out hit, height ) && hit.collider.CompareTag("Player"))
+            if(Physics.Raycast(attacker.transform.position,eulerAngle * attacker.transform.forward ,out hit, height ) && hit.collider.CompareTag("Player"))
             {
                 return true;
             }
@@ -74,7 +74,7 @@ public static class Utility
                 _height = Vector3.Distance(attacker.transform.position , hit.collider.gameObject.transform.position);
             }
 
-            Debug.DrawRay(attacker.transform.position , eulerAnger * attacker.transform.forward.normalized *  _height , Color.blue);
+            Debug.DrawRay(attacker.transform.position , eulerAngle * attacker.transform.forward.normalized *  _height , Color.blue);
 
             return false;
         }
