@@ -14,7 +14,7 @@ public class AppStartup : MonoBehaviour
     {
         // Registers VFS and UIKit. Service start failures go to an empty handler, so they are not
         // logged.
-        IXCore core = TinaX.Services.VFSServiceExtend.UseVFS(XCore.New())
+        IXCore core = XCore.New().UseVFS()
             .UseUIKit()
             .OnServicesStartException((service, err) =>
             {

@@ -24,8 +24,7 @@ public class FsmGState_Launch : FsmGameState
     {
         //UI相机
         Camera.main.GetUniversalAdditionalCameraData().cameraStack.Add(TinaX.XCore.MainInstance.GetService<IUIKit>().UICamera);
-        AudioManager audioManager = (AudioManager)TinaX.XCore.GetMainInstance().GetService<IAudioManager>();
-        audioManager.Start();
+        TinaX.XCore.GetMainInstance().GetService<IAudioManager>().Start();
         TinaX.XCore.GetMainInstance().GetService<IUIKit>().OpenUIAsync("ui_Load", new UI_Load());
         TinaX.XCore.GetMainInstance().GetService<IFsmGameManager>().ChangeState("MainMenu");
     }

@@ -48,8 +48,6 @@ public class FsmGState_MainMenu : FsmGameState
         Camera.main.GetUniversalAdditionalCameraData().cameraStack.Add(XCore.MainInstance.GetService<IUIKit>().UICamera);
         GameLogic logic = XCore.GetMainInstance().GetService<IGameLogic>() as GameLogic;
         logic.Start();
-        var data = logic.GetGameData();
-        int levelIndex = data.LevelIndex;
         // Moving to Loading leaves this state, and OnLeave closes ui_Load.
         XCore.GetMainInstance().GetService<IFsmGameManager>().ChangeState("Loading");
     }

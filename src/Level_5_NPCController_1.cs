@@ -192,11 +192,10 @@ public class Level_5_NPCController_1 : MonoBehaviour
                     // Stopping this coworker makes the catch happen once: the dialog opens after
                     // 0.5 seconds and the game-over event, carrying false, fires after 2.
                     isStop = true;
-                    GameLogic gameLogic = (GameLogic)XCore.MainInstance.GetService<IGameLogic>();
-                    Level_GameLogic_5 gameLogic_1 = (Level_GameLogic_5)gameLogic.GetGameLevelLogicBase();
+                    Level_GameLogic_5 levelLogic = (Level_GameLogic_5)((GameLogic)XCore.MainInstance.GetService<IGameLogic>()).GetGameLevelLogicBase();
                     XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
                     {
-                        gameLogic_1.OpenTaskDialog(transform.position, 9);
+                        levelLogic.OpenTaskDialog(transform.position, 9);
                     }, 0.5f);
                     XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() =>
                     {

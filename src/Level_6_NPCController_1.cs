@@ -96,7 +96,7 @@ public class Level_6_NPCController_1 : MonoBehaviour
         nav.destination = NpcPathList[Targetindex].transform.position;
 
         // isShun true walks towards index 0, false walks towards the last index.
-        Targetindex = isShun ? --Targetindex : ++Targetindex;
+        Targetindex = isShun ? Targetindex - 1 : Targetindex + 1;
         if (Targetindex <= 0)
         {
             Targetindex = 0;

@@ -111,13 +111,12 @@ public class Level_7_NPCController_1 : MonoBehaviour
                 isStop = true;
                 AudioManager audioManager = (AudioManager)XCore.GetMainInstance().GetService<IAudioManager>();
                 audioManager.PlaySound(Constant.Audio.Audio_boss_jiaban);
-                GameLogic gameLogic = (GameLogic)XCore.MainInstance.GetService<IGameLogic>();
-                Level_GameLogic_7 gameLogic_1 = (Level_GameLogic_7)gameLogic.GetGameLevelLogicBase();
+                Level_GameLogic_7 levelLogic = (Level_GameLogic_7)((GameLogic)XCore.MainInstance.GetService<IGameLogic>()).GetGameLevelLogicBase();
                 XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate
                 {
                     // The speech bubble is placed at the boss's position when it shows, 0.5 s
                     // after the catch.
-                    gameLogic_1.OpenTaskDialog(transform.position, 11);
+                    levelLogic.OpenTaskDialog(transform.position, 11);
                 }, 0.5f);
                 
                 XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate

@@ -144,13 +144,9 @@ public class Level_8_NPCController_1 : MonoBehaviour
                         animator.Play("anim_player1_liaotian1");
                         player.SetPlayerState(PlayerState.BeiKua);
                         iskuajiang = !iskuajiang;
-                        GameLogic gameLogic2 = (GameLogic)TinaX.XCore.MainInstance.GetService<IGameLogic>();
-
-                       
-                       
-                        Level_GameLogic_8 gameLogic= (Level_GameLogic_8)gameLogic2.GetGameLevelLogicBase();
+                        Level_GameLogic_8 levelLogic = (Level_GameLogic_8)((GameLogic)TinaX.XCore.MainInstance.GetService<IGameLogic>()).GetGameLevelLogicBase();
                         TinaX.XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(()=> {
-                            gameLogic.OpenTaskDialog(transform.position, 12);
+                            levelLogic.OpenTaskDialog(transform.position, 12);
                         },0.5f);
                         
                     }
@@ -175,11 +171,10 @@ public class Level_8_NPCController_1 : MonoBehaviour
                     // isStop ends all further updates, so the catch fires once.
                     isStop = true;
 
-                    GameLogic gameLogic = (GameLogic)TinaX.XCore.MainInstance.GetService<IGameLogic>();
-                    Level_GameLogic_8 gameLogic1 = (Level_GameLogic_8)gameLogic.GetGameLevelLogicBase();
+                    Level_GameLogic_8 levelLogic = (Level_GameLogic_8)((GameLogic)TinaX.XCore.MainInstance.GetService<IGameLogic>()).GetGameLevelLogicBase();
 
                     TinaX.XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() => {
-                        gameLogic1.OpenTaskDialog( transform.position,13);
+                        levelLogic.OpenTaskDialog( transform.position,13);
                     }, 0.5f);
 
                     TinaX.XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(() => {

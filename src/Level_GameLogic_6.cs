@@ -67,14 +67,14 @@ public class Level_GameLogic_6 : GameLevelLogicBase
         // joystick events and StopGame must not arrive before then.
         TinaX.VFSKit.VFS.I.LoadAsync<GameObject>(Constant.Path.GetEffect("1", "Player"), (obj, err) =>
         {
-            Level6_PlayerController Player = GameObject.Instantiate(obj).AddComponent<Level6_PlayerController>();
-            Player.Init();
-            setPlayer.Invoke(Player);
-            SetPlayer(Player);
+            Level6_PlayerController _player = GameObject.Instantiate(obj).AddComponent<Level6_PlayerController>();
+            _player.Init();
+            setPlayer.Invoke(_player);
+            SetPlayer(_player);
             XCore.MainInstance.GetService<ICoroutineManager>().WaitTimeDoAction(delegate
             {
                 // The dialog opens 1 s after the player is loaded.
-                OpenTaskDialog(Player.transform.position, 10);
+                OpenTaskDialog(_player.transform.position, 10);
             }, 1);
         });
 

@@ -93,8 +93,7 @@ public class Level_GameLogic_7 : GameLevelLogicBase
         }
         else
         {
-            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position);
-            if (dis1 <= SnapDistance)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= SnapDistance)
             {
                 Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);

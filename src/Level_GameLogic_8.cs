@@ -80,9 +80,8 @@ public class Level_GameLogic_8 : GameLevelLogicBase
         }
         else
         {
-            float dis1 = Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position);
             // Priority on release: desk first, then Wi-Fi phone, otherwise stand.
-            if (dis1 <= SnapDistance)
+            if (Utility.Math.Distance_IgnoreHeight(Player.transform.position, GongweiTran.position) <= SnapDistance)
             {
                 Player.SetPlayerTargetPos(GongweiTran.position);
                 Player.SetPlayerState(PlayerState.Gongwei);

@@ -404,7 +404,7 @@ public static class MonoExtension
 		{
 			return null;
 		}
-		GameObject go = GameObject.Instantiate(prefab) as GameObject;
+		GameObject go = GameObject.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

@@ -54,15 +54,14 @@ public abstract class PoolFactorySpine : IPoolFactorySpine
             {
                 // Only the first request starts the build, and later requests join its list.
                 this.mPoolCreateCBK.Add(poolName, new List<Action<PoolModel>>() { _callback });
-                SpineLoaded SL = new SpineLoaded();
                 // The pool is filled only when SpineLoaded invokes this callback; a null result
                 // answers no waiting caller and removes the list, so the next request builds again.
-                SL.CreateSpine(this.GetFullPath(_name),
-                    (Spine) =>
+                new SpineLoaded().CreateSpine(this.GetFullPath(_name),
+                    (spineObject) =>
                     {
-                        if (Spine != null)
+                        if (spineObject != null)
                         {
-                            pool = this.mPoolManager.CreatePrefabPool(poolName, Spine.gameObject, this.GetPoolParent());
+                            pool = this.mPoolManager.CreatePrefabPool(poolName, spineObject, this.GetPoolParent());
                             this.PoolStartCull(pool); //缓存多少Pill上限
                             this.mDicPool.Add(poolName, pool);
                             //callback

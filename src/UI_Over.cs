@@ -61,7 +61,7 @@ public class UI_Over : XUIBehaviour
         // args[0] must be a boxed bool. A missing or differently typed first parameter throws
         // here, before any sound or button is changed.
         isWin = (bool)args[0];
-        audioManager = (AudioManager)((XCore)XCore.GetMainInstance()).GetService<IAudioManager>();
+        audioManager = (AudioManager)XCore.GetMainInstance().GetService<IAudioManager>();
         audioManager.PlaySound((isWin) ? Constant.Audio.Audio_win : Constant.Audio.Audio_lose);
         btn_1.gameObject.SetActive(isWin);
         btn_2.gameObject.SetActive(!isWin);
@@ -99,7 +99,7 @@ public class UI_Over : XUIBehaviour
     {
         base.Start();
         Instance = this;
-        gameLogic = (GameLogic)((XCore)TinaX.XCore.GetMainInstance()).GetService<IGameLogic>();
+        gameLogic = (GameLogic)TinaX.XCore.GetMainInstance().GetService<IGameLogic>();
         SDK.OnShowAd(1, 0);
         SDK.OnShowAd(0, 0);
     }

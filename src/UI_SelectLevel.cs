@@ -35,7 +35,7 @@ public class UI_SelectLevel : XUIBehaviour
     public Button btn_level8{get;set;}
     public override void Awake()
     {
-        gameLogic = (GameLogic)((XCore)TinaX.XCore.GetMainInstance()).GetService<IGameLogic>();
+        gameLogic = (GameLogic)TinaX.XCore.GetMainInstance().GetService<IGameLogic>();
         btn_list.Add(btn_level1);
         btn_list.Add(btn_level2);
         btn_list.Add(btn_level3);

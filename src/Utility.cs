@@ -16,7 +16,6 @@ public static class Utility
         /// </summary>
         public static bool IsLookat_Player(Transform Npc ,float Angle , float height)
         {
-            float _angle = Angle;
             // Ray count per side. Raising it gives finer coverage but costs two more raycasts per
             // step when nothing is seen.
             float raycast_count = 70;
@@ -30,7 +29,7 @@ public static class Utility
 
             // Example: Angle 90 gives 45/70, about 0.64 degrees per step. The last pair, at i =
             // 69, lands exactly on plus and minus 45.
-            float angle_unit = _angle/2 / raycast_count ;
+            float angle_unit = Angle/2 / raycast_count ;
             for ( int i = 0; i < raycast_count ; i++)
             {
                 
