@@ -21,14 +21,21 @@ public class Level5Tests
         Play.Start(map, 5);
     }
 
-    [Fact]
-    public void ThreeMealsPickedUpHeatedAndEatenWin()
+    /// <summary>The level with its workers far off, the tasks it reports counted, and the first meal carried into the microwave.</summary>
+    static List<object> FirstMealHeating()
     {
         Start(30, 30, 30, 40);
         var tasks = new List<object>();
         XEvent.Register(EventID.GameLogic.Level5_GameTask, tasks.Add, EventID.GameLogic.Group);
         Play.WalkTo(6, 0);
         Play.WalkTo(0, 6);
+        return tasks;
+    }
+
+    [Fact]
+    public void ThreeMealsPickedUpHeatedAndEatenWin()
+    {
+        List<object> tasks = FirstMealHeating();
         // While the first meal heats, the second is fetched and carried back once it is ready:
         // the player eats the first and the second goes in to heat.
         Play.WalkTo(-6, 0);
@@ -47,11 +54,7 @@ public class Level5Tests
     [Fact]
     public void AMealCarriedInBeforeTheHeatEndsGoesInToHeat()
     {
-        Start(30, 30, 30, 40);
-        var tasks = new List<object>();
-        XEvent.Register(EventID.GameLogic.Level5_GameTask, tasks.Add, EventID.GameLogic.Group);
-        Play.WalkTo(6, 0);
-        Play.WalkTo(0, 6);
+        List<object> tasks = FirstMealHeating();
         // The second meal reaches the microwave before the first is heated: the player waits there.
         Play.WalkTo(-6, 0);
         Play.WalkTo(0, 6);
